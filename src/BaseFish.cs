@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using UnityEngine.Profiling;
 
 public class BaseFish : MonoBehaviour
 {
@@ -954,7 +953,7 @@ public class BaseFish : MonoBehaviour
 
     private void DropFishBone()
     {
-        Transform bone = GamePool.SpawnFishBone(this);
+        Transform bone = GamePool.SpawnFishBone(this).transform;
         bone.GetComponent<Fishbone>().FishBoneDespawn(transform.position);
     }
 

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using JsonClass;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
+using RENLAVO;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using RENLAVO;
-using DarkTonic.MasterAudio;
-using Spine.Unity;
 
 public class GamePlayerControl : MonoBehaviour
 {

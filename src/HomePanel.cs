@@ -406,10 +406,10 @@ public class HomePanel : BasePanel
         if (GamePref.sInstance.CheckpointLevel == 1)
         {
             curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.MidBoss: LvlPrefabType.MidNor, GamePref.sInstance.CheckpointLevel, cur);
+            curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.Boss: LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
 
             nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.Nor, GamePref.sInstance.CheckpointLevel+1,next);
+            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
         }
         else
         {
@@ -419,17 +419,17 @@ public class HomePanel : BasePanel
             if (preUILvlPrefab == null)
             {
                 preUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-                preUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel-1)? LvlPrefabType.Boss : LvlPrefabType.Nor, GamePref.sInstance.CheckpointLevel-1,pre);
+                preUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel-1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel-1,pre);
             }
             if (curUILvlPrefab == null)
             {
                 curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-                curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint() ? LvlPrefabType.MidBoss : LvlPrefabType.MidNor, GamePref.sInstance.CheckpointLevel, cur);
+                curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint() ? LvlPrefabType.Boss : LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
             }
             if (nextUILvlPrefab == null)
             {
                 nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-                nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.Nor, GamePref.sInstance.CheckpointLevel+1,next);
+                nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
             }
         }
         DDLog.Log("更新等级文本");
@@ -601,7 +601,7 @@ public class HomePanel : BasePanel
             nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
             // CheckpointLevel is assumed to be already advanced by this point, so +1 names the
             // level after the new current one.
-            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel + 1) ? LvlPrefabType.Boss : LvlPrefabType.Nor, GamePref.sInstance.CheckpointLevel + 1, next);
+            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel + 1) ? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel + 1, next);
             nextUILvlPrefab.MoveToNext();
 
             precent100.transform.localScale = Vector3.zero;
@@ -939,7 +939,7 @@ public class HomePanel : BasePanel
             // The cast truncates, so 0.999 is shown as "99%" rather than rounded up.
             remainText.text = string.Format("{0}%", (int)(barFill.fillAmount * 100));
         }
-        else if (GameMgr.Instance.curState == GameSate.Prepare)
+        else if (GameMgr.Instance.curState == GameSate.Start)
         {
             barFill.fillAmount = 1;
             remainText.text = "100%";

@@ -1,5 +1,4 @@
 using RENLAVO;
-using DoozyUI;
 using UnityEngine;
 using DG.Tweening;
 

@@ -26,6 +26,7 @@ namespace RENLAVO
 
         void Awake()
         {
+            GameGlobalInit.Init();
             DDScreenShotNew.FirstCallFromScene(gameObject.scene);
         }
 

@@ -1,0 +1,9 @@
+namespace PaperPlaneTools
+{
+    /// <summary>
+    /// A native alert dialog as IAlertPlatformAdapter shows it.
+    /// </summary>
+    public class Alert
+    {
+    }
+}
