@@ -291,9 +291,9 @@ public class Fish_citun : FishComFunc
             GamePool.SpawnSelfBoomTrigger(this).GetComponent<SelfBoomTrigger>().Init(transform.position);
             tempPs = GamePool.SpawnSelfBoomEffect(this).transform;
             tempPs.position = transform.position;
-            // HP is set to 0 before it is added, so this adds nothing to allDamage.
-            self.HP = 0;
+            // The remaining HP counts as damage done before it is set to 0.
             FishMgr.Instance.allDamage += self.HP;
+            self.HP = 0;
             self.DeathByBullet();
             // Clearing the flag lets a later wind-up happen, but only if the death check in Update
             // has not already stopped it.

@@ -64,6 +64,8 @@ public class LuckyPanel : BasePanel
 		GamePool.DaltelioSpawn按钮点击音效 (this);
 		ResRefMgr.Instance.ClickButtonTweener (closeButotn.transform);
 		PanelExit ();
+		// The home panel faded out when the lucky panel opened; its result screen comes back.
+		UIMgr.Instance.GetHomePanel ().CanvasGroup.DOFade (1, 0.25f);
 	}
 
 	public override void PanelInit ()
@@ -173,7 +175,7 @@ public class LuckyPanel : BasePanel
 		DDLog.Log (angle);
 		// Three full turns plus 60 degrees per slot, so the stop position matches angle; at angle
 		// 2 the rotation is 1200 degrees.
-		turntable.DORotate (Vector3.right * (1080 + 60 * angle), 3, RotateMode.FastBeyond360)
+		turntable.DORotate (Vector3.forward * (1080 + 60 * angle), 3, RotateMode.FastBeyond360)
 			.SetEase (Ease.OutBack)
 			.SetDelay (0.25f)
 			.OnComplete (() =>

@@ -464,8 +464,8 @@ public class Fish_pangyu : FishComFunc
             GamePool.SpawnSelfBoomTrigger(this).GetComponent<SelfBoomTrigger>().Init(this.transform.position);
             tempPs = GamePool.SpawnSelfBoomEffect(this).transform;
             tempPs.position = this.transform.position;
-            self.HP = 0;
             FishMgr.Instance.allDamage += self.HP;
+            self.HP = 0;
             // booming is cleared only after DeathByBullet, so the Update guard cannot start a
             // second boom while this one is resolving.
             self.DeathByBullet(); booming = false;
