@@ -41,21 +41,5 @@ namespace UnityEngine
             Transform t = transform;
             return t.position + t.rotation * local;
         }
-
-        // The first live camera that is enabled on an active object, or null.
-        internal static Camera FirstEnabled
-        {
-            get
-            {
-                foreach (Camera camera in Engine.s_Cameras)
-                {
-                    if (!camera.m_Destroyed && camera.isActiveAndEnabled)
-                    {
-                        return camera;
-                    }
-                }
-                return null;
-            }
-        }
     }
 }

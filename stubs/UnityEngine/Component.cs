@@ -24,12 +24,6 @@ namespace UnityEngine
             get { return m_GameObject == null ? null : m_GameObject.m_Transform; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         internal override string GetName()
         {
             return m_GameObject == null ? base.GetName() : m_GameObject.name;
@@ -57,21 +51,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentInChildren<T>(includeInactive);
@@ -80,11 +59,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInParent<T>(includeInactive);
         }
     }
 
@@ -149,26 +123,6 @@ namespace UnityEngine
             {
                 Engine.StopCoroutine(routine);
             }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (m_Coroutines == null || routine == null)
-            {
-                return;
-            }
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Routine == routine)
-                {
-                    Engine.StopCoroutine(c);
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
         }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal int m_ResumeFrame;
@@ -51,11 +50,6 @@ namespace UnityEngine
             m_SceneName = sceneName;
         }
 
-        public bool isDone
-        {
-            get { return m_IsDone; }
-        }
-
         // Rises by 0.1 a frame to 0.9, where it waits for allowSceneActivation; 1 once the scene is active.
         public float progress
         {
@@ -73,7 +67,6 @@ namespace UnityEngine
         {
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Routine = routine;
             co.m_Stack.Push(routine);
             if (owner.m_Coroutines == null)
             {

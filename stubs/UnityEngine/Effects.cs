@@ -92,7 +92,6 @@ namespace UnityEngine
         [SerializeField] internal AudioClip m_Clip;
         [SerializeField] internal bool m_Loop;
         [SerializeField] internal bool m_Mute;
-        [SerializeField] internal float m_Volume = 1f;
         private bool m_Playing;
         private float m_StartTime;
 
@@ -112,12 +111,6 @@ namespace UnityEngine
         {
             get { return m_Mute; }
             set { m_Mute = value; }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = System.Math.Clamp(value, 0f, 1f); }
         }
 
         // True from Play until the clip's length has passed (never ends while looping) or Stop.

@@ -39,9 +39,7 @@ namespace UnityEngine
         internal static double FixedTime;
         internal static double UnscaledTime;
         internal static float DeltaTime;
-        internal static float UnscaledDeltaTime;
         internal static float FixedDeltaTime = 0.02f;
-        internal static float TimeScale = 1f;
         internal static int FrameCount;
         internal static float FrameStep = 0.02f;
         internal static int ScreenWidth = 720;
@@ -646,9 +644,8 @@ namespace UnityEngine
             try
             {
                 FrameCount++;
-                UnscaledDeltaTime = FrameStep;
                 UnscaledTime += FrameStep;
-                DeltaTime = FrameStep * TimeScale;
+                DeltaTime = FrameStep;
                 GameTime += DeltaTime;
                 Input.BeginFrame();
                 RunStarts();
@@ -731,9 +728,7 @@ namespace UnityEngine
             FixedTime = 0;
             UnscaledTime = 0;
             DeltaTime = 0;
-            UnscaledDeltaTime = 0;
             FixedDeltaTime = 0.02f;
-            TimeScale = 1f;
             FrameCount = 0;
             FrameStep = 0.02f;
             ScreenWidth = 720;

@@ -34,21 +34,14 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
         // Screen pixels, origin bottom-left.
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
 
-        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; }
     }
 
     public struct RaycastResult
@@ -85,7 +78,6 @@ namespace UnityEngine.EventSystems
                 }
                 return s_Current;
             }
-            set { s_Current = value; }
         }
 
         // Every active, enabled Graphic with raycastTarget whose RectTransform rect holds the pointer position (converted to
@@ -133,8 +125,6 @@ namespace UnityEngine.EventSystems
             (handler, eventData) => handler.OnPointerDown((PointerEventData)eventData);
         private static readonly EventFunction<IPointerUpHandler> s_PointerUpHandler =
             (handler, eventData) => handler.OnPointerUp((PointerEventData)eventData);
-        private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler =
-            (handler, eventData) => handler.OnPointerClick((PointerEventData)eventData);
         private static readonly EventFunction<ISubmitHandler> s_SubmitHandler =
             (handler, eventData) => handler.OnSubmit(eventData);
 
@@ -146,11 +136,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerUpHandler> pointerUpHandler
         {
             get { return s_PointerUpHandler; }
-        }
-
-        public static EventFunction<IPointerClickHandler> pointerClickHandler
-        {
-            get { return s_PointerClickHandler; }
         }
 
         public static EventFunction<ISubmitHandler> submitHandler

@@ -23,12 +23,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        // Removes every registration of the same method on the same target.
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
         // Calls the listeners registered when Invoke starts, in the order they were added.
         public void Invoke()
         {

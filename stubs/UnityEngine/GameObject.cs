@@ -21,10 +21,6 @@ namespace UnityEngine
         internal SceneData m_Scene;
         internal bool m_InRoots;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, false, Engine.BuildingAssets)
         {
@@ -235,19 +231,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
         // This object first, then its children depth first; only active objects unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -288,24 +271,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        // This object first, then up the parents; only active objects unless includeInactive.
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                T found = t.m_GameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
         }
 
         // Active live objects with the tag, in hierarchy order.

@@ -13,7 +13,7 @@ namespace UnityEngine
 
         // Destroys every live object (DontDestroyOnLoad ones too, without messages) and every ScriptableObject
         // made by Instantiate; forgets scenes, resources, PlayerPrefs (and PrefsPath), input and cameras; sets
-        // the clock to 0, Random to its default seed, FrameStep, screen and BuildingAssets to their defaults.
+        // the clock to 0, Random to its default seed, the frame step, screen and BuildingAssets to their defaults.
         // Assets the host made (prefabs, `new` ScriptableObjects, sprites) stay usable.
         public static void Reset()
         {
@@ -57,14 +57,7 @@ namespace UnityEngine
             Engine.ScreenHeight = height;
         }
 
-        // Simulated seconds per frame (default 0.02 = Time.fixedDeltaTime: one FixedUpdate per frame).
-        public static float FrameStep
-        {
-            get { return Engine.FrameStep; }
-            set { Engine.FrameStep = value; }
-        }
-
-        // One frame: the clock advances by FrameStep; this frame's input; pending Starts; FixedUpdate, 3D bodies
+        // One frame: the clock advances by the frame step; this frame's input; pending Starts; FixedUpdate, 3D bodies
         // and the 2D trigger pass for each fixed step due; Starts again; Update; coroutines; LateUpdate; then the
         // Destroys due and a pending scene load or activation.
         public static void Frame()

@@ -91,11 +91,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, 0f);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         // Keeps a root GameObject (or the GameObject of a component) through scene loads by moving it to the
         // "DontDestroyOnLoad" scene. Other objects (assets, ScriptableObjects) need nothing.
         public static void DontDestroyOnLoad(Object target)
@@ -117,31 +112,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, true, worldPositionStays, false, default, default);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, false, false, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, true, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, false, false, default, default);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true, false, false, default, default);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, true, instantiateInWorldSpace, false, default, default);
         }
 
         // A field-by-field copy with an id of its own.

@@ -65,28 +65,18 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         [SerializeField] internal bool m_IsKinematic;
-        [SerializeField] internal bool m_Simulated = true;
 
         public bool isKinematic
         {
             get { return m_IsKinematic; }
             set { m_IsKinematic = value; }
         }
-
-        // When false its colliders take no part in triggers.
-        public bool simulated
-        {
-            get { return m_Simulated; }
-            set { m_Simulated = value; }
-        }
     }
 
-    // Each fixed step: velocity += (force / mass + gravity if useGravity) * dt, then position += velocity * dt.
+    // Each fixed step (mass 1): velocity += (force + gravity if useGravity) * dt, then position += velocity * dt.
     public class Rigidbody : Component
     {
         [SerializeField] internal bool m_UseGravity = true;
-        [SerializeField] internal bool m_IsKinematic;
-        [SerializeField] internal float m_Mass = 1f;
         internal Vector3 m_Velocity;
         internal Vector3 m_Force;
 
@@ -94,24 +84,6 @@ namespace UnityEngine
         {
             get { return m_UseGravity; }
             set { m_UseGravity = value; }
-        }
-
-        public bool isKinematic
-        {
-            get { return m_IsKinematic; }
-            set { m_IsKinematic = value; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         // A continuous force, applied over the next fixed step.
@@ -162,12 +134,12 @@ namespace UnityEngine
             float dt = FixedDeltaTime;
             foreach (Rigidbody body in s_Bodies.ToArray())
             {
-                if (body.m_Destroyed || body.m_IsKinematic || !body.m_GameObject.activeInHierarchy)
+                if (body.m_Destroyed || !body.m_GameObject.activeInHierarchy)
                 {
                     body.m_Force = Vector3.zero;
                     continue;
                 }
-                Vector3 acceleration = body.m_Mass > 0f ? body.m_Force / body.m_Mass : Vector3.zero;
+                Vector3 acceleration = body.m_Force;
                 if (body.m_UseGravity)
                 {
                     acceleration += s_Gravity;
@@ -268,16 +240,11 @@ namespace UnityEngine
             {
                 return false;
             }
-            Rigidbody2D body = collider.attachedRigidbody;
-            if (body != null && !body.m_Simulated)
-            {
-                return false;
-            }
             Transform t = collider.transform;
             Vector3 scale = t.lossyScale;
             Vector3 center = t.TransformPoint(new Vector3(collider.m_Offset.x, collider.m_Offset.y, 0f));
             shape.collider = collider;
-            shape.body = body;
+            shape.body = collider.attachedRigidbody;
             shape.center = new Vector2(center.x, center.y);
             float halfX;
             float halfY;

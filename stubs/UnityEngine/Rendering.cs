@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         [SerializeField] internal int m_SortingOrder;
         [SerializeField] internal int m_SortingLayerID;
-        private MaterialPropertyBlock m_PropertyBlock;
 
         public int sortingOrder
         {
@@ -21,10 +20,9 @@ namespace UnityEngine
             set { m_SortingLayerID = value; }
         }
 
-        // Copies the block, as Unity does: later changes to it need another SetPropertyBlock.
+        // Nothing is drawn, so the block is not kept.
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
-            m_PropertyBlock = properties == null ? null : properties.Copy();
         }
     }
 
@@ -71,23 +69,11 @@ namespace UnityEngine
     {
     }
 
+    // Nothing is drawn, so the values are not kept.
     public sealed class MaterialPropertyBlock
     {
-        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-
         public void SetTexture(string name, Texture value)
         {
-            m_Textures[name] = value;
-        }
-
-        internal MaterialPropertyBlock Copy()
-        {
-            MaterialPropertyBlock copy = new MaterialPropertyBlock();
-            foreach (KeyValuePair<string, Texture> pair in m_Textures)
-            {
-                copy.m_Textures[pair.Key] = pair.Value;
-            }
-            return copy;
         }
     }
 
@@ -101,9 +87,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        // Native size in pixels; Image.SetNativeSize uses it. Settable here so the host can give a
-        // blank placeholder sprite a size; left at zero it means "no size known".
-        public Rect rect { get; set; }
     }
 
     public struct SortingLayer

@@ -38,25 +38,10 @@ namespace UnityEngine.SceneManagement
             get { return m_Data == null ? 0 : m_Data.handle; }
         }
 
-        public bool isLoaded
-        {
-            get { return m_Data != null && m_Data.loaded; }
-        }
-
         // False for an asset's scene (none) and for an unloaded scene.
         public bool IsValid()
         {
             return m_Data != null && m_Data.loaded;
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.handle == b.handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.handle != b.handle;
         }
 
         public override bool Equals(object other)
@@ -79,7 +64,7 @@ namespace UnityEngine.SceneManagement
         }
 
         // Progress rises by 0.1 at the end of each frame up to 0.9; once allowSceneActivation is true (and
-        // 0.9 reached) the next end of frame loads the scene, then progress is 1 and isDone true.
+        // 0.9 reached) the next end of frame loads the scene, then progress is 1.
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             return Engine.RequestLoadAsync(sceneName);

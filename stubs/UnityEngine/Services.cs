@@ -35,16 +35,6 @@ namespace UnityEngine
             return s_Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            s_Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_Values.Clear();
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             object value;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Game time advances by HeadlessPlayer.FrameStep (times timeScale) per frame; inside FixedUpdate time and
+    // Game time advances by the frame step (0.02 s) per frame; inside FixedUpdate time and
     // deltaTime are the fixed step's.
     public static class Time
     {
@@ -18,25 +18,9 @@ namespace UnityEngine
             get { return Engine.InFixedStep ? Engine.FixedDeltaTime : Engine.DeltaTime; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)Engine.UnscaledTime; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return Engine.UnscaledDeltaTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)Engine.FixedTime; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return Engine.FixedDeltaTime; }
-            set { Engine.FixedDeltaTime = value; }
         }
 
         // Simulated too: the unscaled clock.
@@ -49,12 +33,6 @@ namespace UnityEngine
         {
             get { return Engine.FrameCount; }
         }
-
-        public static float timeScale
-        {
-            get { return Engine.TimeScale; }
-            set { Engine.TimeScale = value; }
-        }
     }
 
     public enum TouchPhase
@@ -63,14 +41,10 @@ namespace UnityEngine
         Moved = 1,
         Stationary = 2,
         Ended = 3,
-        Canceled = 4,
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -155,15 +129,6 @@ namespace UnityEngine
             get { return s_HasTouch ? new[] { s_Touch } : new Touch[0]; }
         }
 
-        public static Touch GetTouch(int index)
-        {
-            if (!s_HasTouch || index != 0)
-            {
-                throw new System.ArgumentException("Index out of bounds.");
-            }
-            return s_Touch;
-        }
-
         // Pixels, origin bottom-left; stays where the last touch was.
         public static Vector3 mousePosition
         {
@@ -180,17 +145,7 @@ namespace UnityEngine
             return button == 0 && s_MouseUp;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && s_Touching;
-        }
-
         public static bool GetKeyDown(KeyCode key)
-        {
-            return s_KeysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return s_KeysDown.Contains(key);
         }
@@ -235,7 +190,7 @@ namespace UnityEngine
                 s_HasTouch = true;
                 s_MouseDown = true;
                 s_LastPosition = s_HostPosition;
-                s_Touch = new Touch { fingerId = 0, position = s_HostPosition, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
+                s_Touch = new Touch { phase = TouchPhase.Began };
             }
             else if (s_Touching && s_PendingUp)
             {
@@ -243,14 +198,14 @@ namespace UnityEngine
                 s_Touching = false;
                 s_MouseUp = true;
                 s_LastPosition = s_HostPosition;
-                s_Touch = new Touch { fingerId = 0, position = s_HostPosition, deltaPosition = s_HostPosition - previous, phase = TouchPhase.Ended };
+                s_Touch = new Touch { phase = TouchPhase.Ended };
             }
             else if (s_Touching)
             {
                 s_LastPosition = s_HostPosition;
                 Vector2 delta = s_HostPosition - previous;
                 TouchPhase phase = delta.x != 0f || delta.y != 0f ? TouchPhase.Moved : TouchPhase.Stationary;
-                s_Touch = new Touch { fingerId = 0, position = s_HostPosition, deltaPosition = delta, phase = phase };
+                s_Touch = new Touch { phase = phase };
             }
             else
             {

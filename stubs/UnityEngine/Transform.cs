@@ -26,30 +26,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
-            }
-        }
-
-        public int childCount
-        {
-            get { return m_Children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_Children[index];
         }
 
         public Vector3 localPosition
@@ -92,18 +68,12 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         // The scales multiplied up the parent chain (rotation between them is not taken into account).
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Vector3 up
@@ -151,19 +121,6 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
             Quaternion turn = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * turn;
-            }
-            else
-            {
-                rotation = turn * rotation;
-            }
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion turn = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self)
             {
                 m_LocalRotation = m_LocalRotation * turn;
@@ -319,22 +276,6 @@ namespace UnityEngine
         public Vector2 pivot
         {
             get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
-        }
-
-        // The rect's corners in world space: bottom-left, top-left, top-right, bottom-right.
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
     }
 }

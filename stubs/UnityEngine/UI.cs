@@ -21,7 +21,8 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        public virtual void SetNativeSize()
+        // Blank placeholder art has no native size, so the size stays as it is.
+        public void SetNativeSize()
         {
         }
 
@@ -74,22 +75,6 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = System.Math.Clamp(value, 0f, 1f); }
         }
-
-        // Sets the RectTransform's sizeDelta to the sprite's size in pixels; without a sprite, or with a
-        // sprite whose size is unknown (zero), the size stays as it is.
-        public override void SetNativeSize()
-        {
-            RectTransform rectTransform = transform as RectTransform;
-            if (m_Sprite == null || rectTransform == null)
-            {
-                return;
-            }
-            Rect rect = m_Sprite.rect;
-            if (rect.width > 0 && rect.height > 0)
-            {
-                rectTransform.sizeDelta = new Vector2(rect.width, rect.height);
-            }
-        }
     }
 
     public class Text : MaskableGraphic
@@ -118,7 +103,6 @@ namespace UnityEngine.UI
         public bool interactable
         {
             get { return m_Interactable; }
-            set { m_Interactable = value; }
         }
 
         // When none was set, the Graphic on the same object, which is what the Unity editor assigns when a
@@ -132,7 +116,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return targetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
     }
 
@@ -155,7 +138,6 @@ namespace UnityEngine.UI
                 }
                 return m_OnClick;
             }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
