@@ -192,12 +192,7 @@ public static partial class Prefabs
             helper.suckSpRenderArr[i] = Node("beam" + i, helper.suckRotateRoot).AddComponent<SpriteRenderer>();
             helper.suckSpRenderArr[i].sprite = Placeholders.Sprite("beam");
         }
-        GameObject trigger = Node("suckTrigger", Node("beam", gun.transform).transform);
-        trigger.tag = "suckGun";
-        BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(1.5f, 4);
-        box.offset = new Vector2(0, 2);
+        SuckTrigger(gun.transform);
         gun.SetActive(false);
         GameObject shootPoint = Node("shootPoint", root.transform);
         shootPoint.transform.localPosition = new Vector3(0, 0.6f, 0);
@@ -247,7 +242,7 @@ public static partial class Prefabs
         return root;
     }
 
-    static GameObject Node(string name, Transform parent)
+    internal static GameObject Node(string name, Transform parent)
     {
         GameObject go = new GameObject(name);
         if (parent != null)
@@ -257,7 +252,7 @@ public static partial class Prefabs
         return go;
     }
 
-    static GameObject UI(string name, Transform parent, float width, float height)
+    internal static GameObject UI(string name, Transform parent, float width, float height)
     {
         GameObject go = new GameObject(name, typeof(RectTransform));
         RectTransform rect = (RectTransform)go.transform;
@@ -269,7 +264,7 @@ public static partial class Prefabs
         return go;
     }
 
-    static CircleCollider2D Circle(GameObject go, float radius)
+    internal static CircleCollider2D Circle(GameObject go, float radius)
     {
         CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
         circle.isTrigger = true;
@@ -277,8 +272,22 @@ public static partial class Prefabs
         return circle;
     }
 
+    /// <summary>
+    /// The suck gun's beam trigger, two levels under the gun (beam, suckTrigger), as the code that
+    /// meets it expects.
+    /// </summary>
+    internal static void SuckTrigger(Transform gun)
+    {
+        GameObject trigger = Node("suckTrigger", Node("beam", gun).transform);
+        trigger.tag = "suckGun";
+        BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(1.5f, 4);
+        box.offset = new Vector2(0, 2);
+    }
+
     /// <summary>Kinematic body, so the object's trigger colliders take part in contacts.</summary>
-    static void Kinematic(GameObject go)
+    internal static void Kinematic(GameObject go)
     {
         go.AddComponent<Rigidbody2D>().isKinematic = true;
     }

@@ -107,10 +107,10 @@ public static class Scenes
 
         GameObject fishMgrObject = new GameObject("FishMgr");
         FishMgr fishMgr = fishMgrObject.AddComponent<FishMgr>();
-        fishMgr.firstAncestor = NewNode("firstAncestor", fishMgrObject.transform).transform;
-        fishMgr.fishChild = NewNode("fishChild", fishMgrObject.transform).transform;
-        fishMgr.recycling = NewNode("recycling", fishMgrObject.transform).transform;
-        fishMgr.pathNode = NewNode("pathNode", fishMgrObject.transform).transform;
+        fishMgr.firstAncestor = Prefabs.Node("firstAncestor", fishMgrObject.transform).transform;
+        fishMgr.fishChild = Prefabs.Node("fishChild", fishMgrObject.transform).transform;
+        fishMgr.recycling = Prefabs.Node("recycling", fishMgrObject.transform).transform;
+        fishMgr.pathNode = Prefabs.Node("pathNode", fishMgrObject.transform).transform;
         Placeholders.Fill(fishMgrObject);
 
         GameObject bubbleMgrObject = new GameObject("BubbleMgr");
@@ -138,7 +138,7 @@ public static class Scenes
         GamePlayer player = root.AddComponent<GamePlayer>();
         GamePlayerControl control = root.AddComponent<GamePlayerControl>();
         GamePlayerShootBullet shoot = root.AddComponent<GamePlayerShootBullet>();
-        Kinematic(root);
+        Prefabs.Kinematic(root);
 
         player.gamePlayerControl = control;
         player.gamePlayerShootBullet = shoot;
@@ -151,17 +151,17 @@ public static class Scenes
         player.suckWeapon = NewSprite("suckWeapon", root.transform, 11).gameObject;
         player.weaponSp = player.normalWeapon.GetComponent<SpriteRenderer>();
 
-        GameObject shootPoint = NewNode("shootPoint", root.transform);
+        GameObject shootPoint = Prefabs.Node("shootPoint", root.transform);
         shootPoint.transform.localPosition = new Vector3(0, 0.6f, 0);
         shoot.shootPoint = shootPoint.transform;
 
         // Cover: each of the four sprites sits inside its own parent, which the cover moves.
-        GameObject cover = NewNode("protectiveCoverRoot", root.transform);
+        GameObject cover = Prefabs.Node("protectiveCoverRoot", root.transform);
         ProtectiveCoverRoot coverRoot = cover.AddComponent<ProtectiveCoverRoot>();
-        coverRoot.sprenderUp = NewSprite("sprite", NewNode("up", cover.transform).transform, 12);
-        coverRoot.sprenderDown = NewSprite("sprite", NewNode("down", cover.transform).transform, 12);
-        coverRoot.sprenderLeft = NewSprite("sprite", NewNode("left", cover.transform).transform, 12);
-        coverRoot.sprenderRight = NewSprite("sprite", NewNode("right", cover.transform).transform, 12);
+        coverRoot.sprenderUp = NewSprite("sprite", Prefabs.Node("up", cover.transform).transform, 12);
+        coverRoot.sprenderDown = NewSprite("sprite", Prefabs.Node("down", cover.transform).transform, 12);
+        coverRoot.sprenderLeft = NewSprite("sprite", Prefabs.Node("left", cover.transform).transform, 12);
+        coverRoot.sprenderRight = NewSprite("sprite", Prefabs.Node("right", cover.transform).transform, 12);
         cover.SetActive(false);
         player.protectiveCoverRoot = coverRoot;
 
@@ -170,40 +170,30 @@ public static class Scenes
         player.slowdownBubble = slowdownBubble;
 
         // Suck gun: sucked fish fly to the gun's transform, which is the collider's parent's parent.
-        GameObject gun = NewNode("suckFishGun", root.transform);
+        GameObject gun = Prefabs.Node("suckFishGun", root.transform);
         gun.transform.localPosition = new Vector3(0, 0.5f, 0);
-        GameObject rotateRoot = NewNode("suckRotateRoot", gun.transform);
+        GameObject rotateRoot = Prefabs.Node("suckRotateRoot", gun.transform);
         player.suckRotateRoot = rotateRoot.transform;
         player.suckSpRenderArr = new SpriteRenderer[]
         {
             NewSprite("beam0", rotateRoot.transform, 9),
             NewSprite("beam1", rotateRoot.transform, 8),
         };
-        GameObject beam = NewNode("beam", gun.transform);
-        GameObject suckTrigger = NewNode("suckTrigger", beam.transform);
-        suckTrigger.tag = "suckGun";
-        BoxCollider2D suckBox = suckTrigger.AddComponent<BoxCollider2D>();
-        suckBox.isTrigger = true;
-        suckBox.size = new Vector2(1.5f, 4);
-        suckBox.offset = new Vector2(0, 2);
+        Prefabs.SuckTrigger(gun.transform);
         gun.SetActive(false);
         player.suckFishGun = gun;
 
-        GameObject buffTrigger = NewNode("buffTrigger", root.transform);
-        CircleCollider2D buffCircle = buffTrigger.AddComponent<CircleCollider2D>();
-        buffCircle.isTrigger = true;
-        buffCircle.radius = 0.6f;
+        GameObject buffTrigger = Prefabs.Node("buffTrigger", root.transform);
+        Prefabs.Circle(buffTrigger, 0.6f);
         buffTrigger.AddComponent<GamePlayerBuffTrigger>().player = player;
         buffTrigger.SetActive(false);
         player.buffTrigger = buffTrigger;
 
-        GameObject hitbox = NewNode("hitbox", root.transform);
-        CircleCollider2D hitCircle = hitbox.AddComponent<CircleCollider2D>();
-        hitCircle.isTrigger = true;
-        hitCircle.radius = 0.35f;
+        GameObject hitbox = Prefabs.Node("hitbox", root.transform);
+        Prefabs.Circle(hitbox, 0.35f);
         hitbox.AddComponent<GamePlayerDeathTrigger>().player = player;
 
-        player.buffPs = NewNode("buffPs", root.transform).AddComponent<ParticleSystem>();
+        player.buffPs = Prefabs.Node("buffPs", root.transform).AddComponent<ParticleSystem>();
 
         Placeholders.Fill(root);
         return player;
@@ -238,33 +228,14 @@ public static class Scenes
     /// <summary>A full-screen UI node centred in its parent.</summary>
     static GameObject NewUI(string name, Transform parent)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        RectTransform rect = (RectTransform)go.transform;
-        rect.SetParent(parent, false);
-        rect.sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
-        rect.anchoredPosition = Vector2.zero;
-        return go;
-    }
-
-    static GameObject NewNode(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
+        return Prefabs.UI(name, parent, ScreenWidth, ScreenHeight);
     }
 
     static SpriteRenderer NewSprite(string name, Transform parent, int order)
     {
-        SpriteRenderer renderer = NewNode(name, parent).AddComponent<SpriteRenderer>();
+        SpriteRenderer renderer = Prefabs.Node(name, parent).AddComponent<SpriteRenderer>();
         renderer.sprite = Placeholders.Sprite(name);
         renderer.sortingOrder = order;
         return renderer;
-    }
-
-    /// <summary>A kinematic body, so the player's trigger colliders take part in contacts.</summary>
-    static void Kinematic(GameObject go)
-    {
-        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-        body.isKinematic = true;
     }
 }
