@@ -72,7 +72,7 @@ public static class Scenes
         guideObject.SetActive(false);
 
         GameObject fingerObject = NewUI("finger", canvas);
-        fingerObject.AddComponent<Image>();
+        fingerObject.AddComponent<Image>().raycastTarget = false;
         ((RectTransform)fingerObject.transform).sizeDelta = new Vector2(100, 100);
         GuideFinger finger = fingerObject.AddComponent<GuideFinger>();
         fingerObject.SetActive(false);

@@ -69,7 +69,10 @@ public class PlayJobTests
         Play p = new Play();
         Assert.True(Visible("finger") && Visible("guide") && Visible("playerImage"));
         Assert.Equal("playerImage", Play.Find<Guide>().eventPermeate.target.name);
-        p.Click("playerImage");
+        // A tap on the player's image: the guide's mask takes it and passes the click to its target.
+        p.Do("touch 360 540");
+        p.Wait(0.1f);
+        p.Do("release");
         p.Wait(15);
         Assert.Contains("state Gaming", p.Show());
         Assert.DoesNotContain("dead", p.Show());

@@ -39,9 +39,9 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         // Screen pixels, origin bottom-left.
-        public Vector2 position { get; }
+        public Vector2 position { get; set; }
 
-        public RaycastResult pointerCurrentRaycast { get; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
     public struct RaycastResult
@@ -49,10 +49,54 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject { get; set; }
     }
 
-    // There is no input module: the host raises pointer events itself (ExecuteEvents, HeadlessPlayer.Click).
+    // Also plays the input module's part for the one touch: pointer down on the top UI object under it that
+    // takes it, pointer up there when it ends and, over the same object, a click.
     public class EventSystem : UIBehaviour
     {
         private static EventSystem s_Current;
+        private GameObject m_Pressed;
+
+        private void Update()
+        {
+            if (Input.touchCount == 0 || (Input.touches[0].phase != TouchPhase.Began && Input.touches[0].phase != TouchPhase.Ended))
+            {
+                return;
+            }
+            PointerEventData data = new PointerEventData { position = Input.mousePosition };
+            List<RaycastResult> hits = new List<RaycastResult>();
+            RaycastAll(data, hits);
+            GameObject over = hits.Count > 0 ? hits[0].gameObject : null;
+            data.pointerCurrentRaycast = hits.Count > 0 ? hits[0] : default(RaycastResult);
+            if (Input.touches[0].phase == TouchPhase.Began)
+            {
+                m_Pressed = Handler<IPointerDownHandler>(over) ?? Handler<IPointerClickHandler>(over);
+                ExecuteEvents.Execute(m_Pressed, data, ExecuteEvents.pointerDownHandler);
+                return;
+            }
+            GameObject pressed = m_Pressed;
+            m_Pressed = null;
+            ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
+            if (pressed != null && Handler<IPointerClickHandler>(over) == pressed)
+            {
+                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+            }
+        }
+
+        // The object itself or its nearest ancestor with an active, enabled component implementing T.
+        private static GameObject Handler<T>(GameObject go) where T : IEventSystemHandler
+        {
+            for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+            {
+                foreach (Component component in t.gameObject.GetComponents<Component>())
+                {
+                    if (component is T && (!(component is Behaviour behaviour) || (behaviour.enabled && behaviour.gameObject.activeInHierarchy)))
+                    {
+                        return t.gameObject;
+                    }
+                }
+            }
+            return null;
+        }
 
         // The set one if it is still alive, else the first active and enabled one in the hierarchy, else a new
         // one made on demand on a new GameObject "EventSystem" in the loaded scene.
@@ -125,6 +169,8 @@ namespace UnityEngine.EventSystems
             (handler, eventData) => handler.OnPointerDown((PointerEventData)eventData);
         private static readonly EventFunction<IPointerUpHandler> s_PointerUpHandler =
             (handler, eventData) => handler.OnPointerUp((PointerEventData)eventData);
+        private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler =
+            (handler, eventData) => handler.OnPointerClick((PointerEventData)eventData);
         private static readonly EventFunction<ISubmitHandler> s_SubmitHandler =
             (handler, eventData) => handler.OnSubmit(eventData);
 
@@ -136,6 +182,11 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerUpHandler> pointerUpHandler
         {
             get { return s_PointerUpHandler; }
+        }
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler
+        {
+            get { return s_PointerClickHandler; }
         }
 
         public static EventFunction<ISubmitHandler> submitHandler
