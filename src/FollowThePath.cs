@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Moves its object through the path points at speed while movingIsActive, its local up facing the
-/// way it goes. It starts at the first point after delay seconds; after the last point it starts
-/// over from the first.
+/// way it goes, slowed and sped up as the other fish are. It waits on the first point for delay
+/// seconds; after the last point it starts over from the first.
 /// </summary>
 public class FollowThePath : MonoBehaviour
 {
@@ -42,7 +42,7 @@ public class FollowThePath : MonoBehaviour
             float angle = (float)(System.Math.Atan2(dir.y, dir.x) * 180 / System.Math.PI) - 90;
             transform.rotation = Quaternion.Euler(Vector3.forward * angle);
         }
-        transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime * BuffMgr.Instance.factorFishAddSpeed * BuffMgr.Instance.factorFishSlowDown * GameMgr.Instance.fingerFactor);
 
         if (transform.position == target)
         {
