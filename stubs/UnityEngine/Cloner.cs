@@ -22,7 +22,7 @@ namespace UnityEngine
 
         // Without a parent the clone is a root in the active scene with the original's world position and
         // rotation. With one: worldPositionStays keeps the original's world pose, else its local pose; an
-        // explicit position and rotation are world values. Active clones get Awake/OnEnable before this returns.
+        // explicit position and rotation are world values. Active clones get Awake before this returns.
         internal static Object Instantiate(Object original, Transform parent, bool hasParent, bool worldPositionStays,
             bool hasPose, Vector3 position, Quaternion rotation)
         {

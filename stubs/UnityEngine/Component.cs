@@ -66,8 +66,8 @@ namespace UnityEngine
     {
         internal bool m_Enabled = true;
 
-        // Turning a MonoBehaviour on runs OnEnable (and Start before its next Update if it never started);
-        // turning it off runs OnDisable. Its coroutines keep running either way.
+        // Turning a MonoBehaviour on queues Start before its next Update if it never started. Its coroutines
+        // keep running either way.
         public bool enabled
         {
             get { return m_Enabled; }

@@ -25,7 +25,7 @@ namespace UnityEngine
         private static string s_PendingScene;
         private static AsyncOperation s_PendingOperation;
 
-        // While a scene's build runs: its MonoBehaviours, whose Awake/OnEnable wait until the build returns.
+        // While a scene's build runs: its MonoBehaviours, whose Awake wait until the build returns.
         private static int s_BuildDepth;
         private static List<MonoBehaviour> s_BuildList;
         private static bool s_Loading;
@@ -155,7 +155,7 @@ namespace UnityEngine
             }
         }
 
-        // Awake the first time, then OnEnable if enabled; Start is queued. Nothing for assets, nor while a
+        // Awake the first time; if enabled, Start is queued. Nothing for assets, nor while a
         // scene is being built (the build's list is run afterwards).
         internal static void EnsureAwakeAndEnable(MonoBehaviour b)
         {
@@ -176,7 +176,6 @@ namespace UnityEngine
             {
                 b.m_OnEnableCalled = true;
                 QueueStart(b);
-                Send(b.Messages.OnEnable, b);
             }
         }
 
@@ -202,17 +201,15 @@ namespace UnityEngine
                 {
                     b.m_OnEnableCalled = true;
                     QueueStart(b);
-                    Send(b.Messages.OnEnable, b);
                 }
             }
             else if (b.m_OnEnableCalled)
             {
                 b.m_OnEnableCalled = false;
-                Send(b.Messages.OnDisable, b);
             }
         }
 
-        // go became active in the hierarchy: Awake/OnEnable below it, where active.
+        // go became active in the hierarchy: Awake below it, where active, and Start queued.
         internal static void Activate(GameObject go)
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -226,18 +223,14 @@ namespace UnityEngine
             }
         }
 
-        // go became inactive in the hierarchy: OnDisable below it and its coroutines stop.
+        // go became inactive in the hierarchy: its coroutines below it stop.
         internal static void Deactivate(GameObject go)
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             CollectBehaviours(go.m_Transform, list, true);
             foreach (MonoBehaviour b in list)
             {
-                if (b.m_OnEnableCalled)
-                {
-                    b.m_OnEnableCalled = false;
-                    Send(b.Messages.OnDisable, b);
-                }
+                b.m_OnEnableCalled = false;
                 StopAllCoroutines(b);
             }
         }
@@ -316,7 +309,6 @@ namespace UnityEngine
 
         private static readonly Func<MessageSet, Action<MonoBehaviour>> s_FixedUpdate = m => m.FixedUpdate;
         private static readonly Func<MessageSet, Action<MonoBehaviour>> s_Update = m => m.Update;
-        private static readonly Func<MessageSet, Action<MonoBehaviour>> s_LateUpdate = m => m.LateUpdate;
 
         // ---------------------------------------------------------------- destruction
 
@@ -394,11 +386,7 @@ namespace UnityEngine
                     CollectAllBehaviours(go.m_Transform, list);
                     foreach (MonoBehaviour b in list)
                     {
-                        if (b.m_OnEnableCalled)
-                        {
-                            b.m_OnEnableCalled = false;
-                            Send(b.Messages.OnDisable, b);
-                        }
+                        b.m_OnEnableCalled = false;
                     }
                     foreach (MonoBehaviour b in list)
                     {
@@ -466,11 +454,7 @@ namespace UnityEngine
             GameObject go = c.m_GameObject;
             if (c is MonoBehaviour b && go != null && !go.m_IsAsset)
             {
-                if (b.m_OnEnableCalled)
-                {
-                    b.m_OnEnableCalled = false;
-                    Send(b.Messages.OnDisable, b);
-                }
+                b.m_OnEnableCalled = false;
                 if (b.m_Awoken && !b.m_Destroyed)
                 {
                     Send(b.Messages.OnDestroy, b);
@@ -570,8 +554,8 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every object outside the DontDestroyOnLoad scene (with OnDisable/OnDestroy), builds the
-        // new scene, then runs Awake/OnEnable for its active objects in creation order.
+        // Destroys every object outside the DontDestroyOnLoad scene (with OnDestroy), builds the
+        // new scene, then runs Awake for its active objects in creation order.
         private static void LoadSceneNow(string name)
         {
             Action build = s_SceneBuilders[name];
@@ -661,7 +645,6 @@ namespace UnityEngine
                 RunStarts();
                 RunMessage(s_Update);
                 StepCoroutines();
-                RunMessage(s_LateUpdate);
                 ProcessDestroys();
                 ProcessSceneLoad();
                 Compact();

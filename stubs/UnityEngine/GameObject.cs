@@ -117,8 +117,8 @@ namespace UnityEngine
             }
         }
 
-        // Deactivating runs OnDisable below and stops the coroutines there; activating runs Awake (the first
-        // time) and OnEnable, and Start comes before the next Update.
+        // Deactivating stops the coroutines below; activating runs Awake (the first time), and Start comes
+        // before the next Update.
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -147,8 +147,8 @@ namespace UnityEngine
         }
 
         // AddComponent<RectTransform>() (and of a UI Graphic or a Canvas) swaps the Transform for a RectTransform
-        // with the same place in the hierarchy and the same pose. On an active live object Awake and OnEnable
-        // run at once.
+        // with the same place in the hierarchy and the same pose. On an active live object Awake runs at
+        // once.
         public Component AddComponent(Type componentType)
         {
             if (componentType == null)

@@ -21,7 +21,7 @@ namespace UnityEngine
         }
 
         // build makes the scene's root objects. While it runs, new objects belong to that scene and no
-        // messages run; afterwards Awake/OnEnable run for its active objects in creation order, and Start
+        // messages run; afterwards Awake runs for its active objects in creation order, and Start
         // before each one's first Update. Load with SceneManager.LoadScene (at once when called between frames).
         public static void RegisterScene(string name, Action build)
         {
@@ -58,7 +58,7 @@ namespace UnityEngine
         }
 
         // One frame: the clock advances by the frame step; this frame's input; pending Starts; FixedUpdate, 3D bodies
-        // and the 2D trigger pass for each fixed step due; Starts again; Update; coroutines; LateUpdate; then the
+        // and the 2D trigger pass for each fixed step due; Starts again; Update; coroutines; then the
         // Destroys due and a pending scene load or activation.
         public static void Frame()
         {

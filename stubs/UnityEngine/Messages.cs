@@ -14,13 +14,10 @@ namespace UnityEngine
         private static readonly Dictionary<Type, MessageSet> s_Cache = new Dictionary<Type, MessageSet>();
 
         internal Action<MonoBehaviour> Awake;
-        internal Action<MonoBehaviour> OnEnable;
         internal Action<MonoBehaviour> Start;
         internal Func<MonoBehaviour, IEnumerator> StartRoutine;
         internal Action<MonoBehaviour> Update;
         internal Action<MonoBehaviour> FixedUpdate;
-        internal Action<MonoBehaviour> LateUpdate;
-        internal Action<MonoBehaviour> OnDisable;
         internal Action<MonoBehaviour> OnDestroy;
         internal Action<MonoBehaviour> OnApplicationQuit;
         internal Action<MonoBehaviour, Collider2D> OnTriggerEnter2D;
@@ -41,11 +38,8 @@ namespace UnityEngine
         private MessageSet(Type type)
         {
             Awake = Plain(type, "Awake");
-            OnEnable = Plain(type, "OnEnable");
             Update = Plain(type, "Update");
             FixedUpdate = Plain(type, "FixedUpdate");
-            LateUpdate = Plain(type, "LateUpdate");
-            OnDisable = Plain(type, "OnDisable");
             OnDestroy = Plain(type, "OnDestroy");
             OnApplicationQuit = Plain(type, "OnApplicationQuit");
             OnTriggerEnter2D = Trigger(type, "OnTriggerEnter2D");

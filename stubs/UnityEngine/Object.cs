@@ -79,8 +79,8 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        // Destroyed at the end of the current frame (or t seconds of game time later): OnDisable and OnDestroy
-        // run, then the object compares equal to null. A GameObject takes its whole hierarchy with it.
+        // Destroyed at the end of the current frame (or t seconds of game time later): OnDestroy runs, then
+        // the object compares equal to null. A GameObject takes its whole hierarchy with it.
         public static void Destroy(Object obj, float t)
         {
             Engine.ScheduleDestroy(obj, t);

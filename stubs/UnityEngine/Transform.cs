@@ -138,8 +138,8 @@ namespace UnityEngine
 
         // worldPositionStays keeps the world pose (scale as far as lossyScale allows), else the local pose
         // is kept. The transform becomes the last child of its new parent (a new root goes last among the
-        // roots and stays in the scene it was in). Crossing into or out of an inactive parent runs
-        // OnEnable/OnDisable as SetActive would.
+        // roots and stays in the scene it was in). Crossing into or out of an inactive parent acts as
+        // SetActive would.
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if ((object)p != null && p.m_Destroyed)
