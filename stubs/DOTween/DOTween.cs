@@ -40,7 +40,6 @@ namespace DG.Tweening
 
     public enum PathType
     {
-        Linear,
         CatmullRom
     }
 

@@ -101,20 +101,17 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
+        public static void Restart(this Tween t)
         {
-            if (t == null)
-                return;
-            if (changeDelayTo >= 0f)
-                t.delay = changeDelayTo;
-            t.DoRewind(includeDelay, true);
+            if (t != null)
+                t.DoRewind(true);
         }
 
         // Back to the start values, paused.
-        public static void Rewind(this Tween t, bool includeDelay = true)
+        public static void Rewind(this Tween t)
         {
             if (t != null)
-                t.DoRewind(includeDelay, false);
+                t.DoRewind(false);
         }
     }
 }

@@ -207,18 +207,19 @@ namespace DG.Tweening
             return strength == 0f ? 0f : UnityEngine.Random.Range(-strength, strength);
         }
 
-        // Paths start at the current position and pass through every waypoint (time spread by distance).
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        // Catmull-Rom paths start at the current position and pass through every waypoint (time spread by
+        // distance).
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
         {
-            return Path(target, path, duration, pathType, false);
+            return Path(target, path, duration, false);
         }
 
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType)
         {
-            return Path(target, path, duration, pathType, true);
+            return Path(target, path, duration, true);
         }
 
-        static Tweener Path(Transform target, Vector3[] path, float duration, PathType pathType, bool local)
+        static Tweener Path(Transform target, Vector3[] path, float duration, bool local)
         {
             return new Tweener(target, duration, () =>
             {
@@ -233,7 +234,7 @@ namespace DG.Tweening
                 }
                 return t =>
                 {
-                    Vector3 v = PathPoint(p, dist, pathType, t);
+                    Vector3 v = PathPoint(p, dist, t);
                     if (local)
                         target.localPosition = v;
                     else
@@ -242,7 +243,7 @@ namespace DG.Tweening
             });
         }
 
-        static Vector3 PathPoint(Vector3[] p, float[] dist, PathType pathType, float t)
+        static Vector3 PathPoint(Vector3[] p, float[] dist, float t)
         {
             int last = p.Length - 1;
             float total = dist[last];
@@ -256,8 +257,6 @@ namespace DG.Tweening
                 i++;
             float seg = dist[i + 1] - dist[i];
             float u = seg > 0f ? (d - dist[i]) / seg : 1f;
-            if (pathType == PathType.Linear)
-                return TweenMath.Lerp(p[i], p[i + 1], u);
             Vector3 p0 = p[System.Math.Max(i - 1, 0)];
             Vector3 p1 = p[i];
             Vector3 p2 = p[i + 1];

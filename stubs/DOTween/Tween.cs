@@ -153,7 +153,7 @@ namespace DG.Tweening
             version++;
         }
 
-        internal void DoRewind(bool includeDelay, bool play)
+        internal void DoRewind(bool play)
         {
             if (!active || owner != null)
                 return;
@@ -166,7 +166,7 @@ namespace DG.Tweening
             RenderStart();
             elapsed = 0f;
             complete = false;
-            delayElapsed = includeDelay ? 0f : delay;
+            delayElapsed = 0f;
             playing = play;
             if (play)
                 playPending = true;

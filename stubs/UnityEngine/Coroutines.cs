@@ -25,12 +25,10 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal IEnumerator m_Routine;
         internal bool m_Done;
         internal int m_ResumeFrame;
         internal double m_ResumeTime = double.NegativeInfinity;
-        internal Coroutine m_WaitFor;
-        internal AsyncOperation m_WaitOperation;
 
         internal Coroutine()
         {
@@ -43,7 +41,6 @@ namespace UnityEngine
         internal readonly string m_SceneName;
         internal int m_Steps;
         internal float m_Progress;
-        internal bool m_IsDone;
 
         internal AsyncOperation(string sceneName)
         {
@@ -67,7 +64,7 @@ namespace UnityEngine
         {
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Stack.Push(routine);
+            co.m_Routine = routine;
             if (owner.m_Coroutines == null)
             {
                 owner.m_Coroutines = new List<Coroutine>();
@@ -111,72 +108,33 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (co.m_WaitFor != null && !co.m_WaitFor.m_Done)
-                {
-                    continue;
-                }
-                if (co.m_WaitOperation != null && !co.m_WaitOperation.m_IsDone)
-                {
-                    continue;
-                }
-                co.m_WaitFor = null;
-                co.m_WaitOperation = null;
                 co.m_ResumeTime = double.NegativeInfinity;
                 Advance(co);
             }
         }
 
-        // Runs the routine on top of the stack to its next yield and records what it waits for.
+        // Runs the routine to its next yield: null waits a frame, WaitForSeconds that much game time.
         private static void Advance(Coroutine co)
         {
-            while (!co.m_Done)
+            bool more;
+            try
             {
-                IEnumerator top = co.m_Stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    StopCoroutine(co);
-                    return;
-                }
-                if (co.m_Done)
-                {
-                    return;
-                }
-                if (!more)
-                {
-                    co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0)
-                    {
-                        StopCoroutine(co);
-                        return;
-                    }
-                    continue;
-                }
-                object yielded = top.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    co.m_Stack.Push(nested);
-                    continue;
-                }
-                co.m_ResumeFrame = FrameCount + 1;
-                if (yielded is WaitForSeconds wait)
-                {
-                    co.m_ResumeTime = GameTime + wait.m_Seconds;
-                }
-                else if (yielded is Coroutine other)
-                {
-                    co.m_WaitFor = other;
-                }
-                else if (yielded is AsyncOperation operation)
-                {
-                    co.m_WaitOperation = operation;
-                }
+                more = co.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (!more)
+            {
+                StopCoroutine(co);
                 return;
+            }
+            co.m_ResumeFrame = FrameCount + 1;
+            if (co.m_Routine.Current is WaitForSeconds wait)
+            {
+                co.m_ResumeTime = GameTime + wait.m_Seconds;
             }
         }
 

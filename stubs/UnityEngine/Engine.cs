@@ -543,7 +543,6 @@ namespace UnityEngine
                     s_PendingOperation = null;
                     LoadSceneNow(op.m_SceneName);
                     op.m_Progress = 1f;
-                    op.m_IsDone = true;
                 }
             }
             else if (s_PendingScene != null)

@@ -53,7 +53,6 @@ namespace UnityEngine.EventSystems
     // takes it, pointer up there when it ends and, over the same object, a click.
     public class EventSystem : UIBehaviour
     {
-        private static EventSystem s_Current;
         private GameObject m_Pressed;
 
         private void Update()
@@ -98,30 +97,12 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        // The set one if it is still alive, else the first active and enabled one in the hierarchy, else a new
-        // one made on demand on a new GameObject "EventSystem" in the loaded scene.
-        public static EventSystem current
+        // The one in the loaded scene.
+        public static EventSystem current { get; private set; }
+
+        private void Awake()
         {
-            get
-            {
-                if (s_Current == null)
-                {
-                    foreach (GameObject go in HeadlessPlayer.AllGameObjects())
-                    {
-                        EventSystem found = go.GetComponent<EventSystem>();
-                        if (found != null && found.enabled && go.activeInHierarchy)
-                        {
-                            s_Current = found;
-                            break;
-                        }
-                    }
-                }
-                if (s_Current == null)
-                {
-                    s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
-                }
-                return s_Current;
-            }
+            current = this;
         }
 
         // Every active, enabled Graphic with raycastTarget whose RectTransform rect holds the pointer position (converted to
