@@ -24,11 +24,7 @@ namespace RENLAVO
 
         private DDAd()
         {
-#if UNITY_IOS
-            Services.RewardedAds.Load(DDGlobalData.IOS_ADMOB_REWARD_VIDEO);
-#else
             Services.RewardedAds.Load(DDGlobalData.ANDROID_ADMOB_REWARD_VIDEO);
-#endif
         }
 
         public bool RewardAdIsReady()
@@ -37,23 +33,11 @@ namespace RENLAVO
         }
 
         /// <summary>
-        /// aBonusAction gets true once if the ad was watched to the end, otherwise false once.
+        /// aBonusAction gets true if the ad was watched to the end, otherwise false.
         /// </summary>
-        public void RewardAdShow(Action<bool> aBonusAction = null)
+        public void RewardAdShow(Action<bool> aBonusAction)
         {
-            bool called = false;
-            Services.RewardedAds.Show((bool aSuccess) =>
-            {
-                if (called)
-                {
-                    return;
-                }
-                called = true;
-                if (aBonusAction != null)
-                {
-                    aBonusAction(aSuccess);
-                }
-            });
+            Services.RewardedAds.Show(aBonusAction);
         }
     }
 }

@@ -27,8 +27,6 @@ namespace RENLAVO {
         /// </summary>
         public static void AddListener(Object owner, object eventType, DDEventCallback callback, object unused = null)
         {
-            if (owner == null || callback == null)
-                return;
             foreach (Listener l in sListeners)
             {
                 if (ReferenceEquals(l.owner, owner) && Equals(l.eventType, eventType) && l.callback == callback)

@@ -45,12 +45,6 @@ namespace RENLAVO
             if (go == null)
                 return null;
             ParticleSystem ps = go.GetComponent<ParticleSystem>();
-            if (ps == null)
-            {
-                DDLog.Log("DDPool: no ParticleSystem on", name);
-                Despawn(go.transform);
-                return null;
-            }
             ps.Play();
             DDPoolRunner.Get().mPlaying.Add(ps);
             return ps;
