@@ -24,12 +24,6 @@ public static class Placeholders
         "EventPermeate.target", "FishMgr.fishReadyGo",
     };
 
-    /// <summary>Array lengths where the default is not right.</summary>
-    static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
-    {
-        { "DDPageView.pages", 3 },
-    };
-
     const int DefaultAssetArrayLength = 13;
     const int DefaultPartArrayLength = 4;
 
@@ -116,11 +110,7 @@ public static class Placeholders
                     continue;
                 }
                 Type element = type.GetElementType();
-                int length;
-                if (!Lengths.TryGetValue(field.DeclaringType.Name + "." + field.Name, out length))
-                {
-                    length = IsAsset(element) ? DefaultAssetArrayLength : DefaultPartArrayLength;
-                }
+                int length = IsAsset(element) ? DefaultAssetArrayLength : DefaultPartArrayLength;
                 if (host == null && !IsAsset(element))
                 {
                     continue;

@@ -10,8 +10,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: boots the stand-in player, then runs one typed command per line from standard input.
-/// GAME_PREFS gives the PlayerPrefs file (default ./game-prefs.txt); GAME_LOG, when set, sends the
-/// game's log to that file instead of standard error.
+/// GAME_PREFS gives the PlayerPrefs file (default ./game-prefs.txt); the game's log goes to
+/// standard error.
 /// </summary>
 public static class Program
 {
@@ -22,13 +22,7 @@ public static class Program
         {
             prefs = "game-prefs.txt";
         }
-        string logPath = Environment.GetEnvironmentVariable("GAME_LOG");
-        TextWriter log = Console.Error;
-        if (!string.IsNullOrEmpty(logPath))
-        {
-            log = new StreamWriter(logPath, false) { AutoFlush = true };
-        }
-        Boot.Start(prefs, log);
+        Boot.Start(prefs, Console.Error);
 
         string line;
         while ((line = Console.In.ReadLine()) != null)
@@ -46,18 +40,10 @@ public static class Program
 /// <summary>What the Unity player does before the first scene runs.</summary>
 public static class Boot
 {
-    public static void Start(string prefsPath)
-    {
-        Start(prefsPath, null);
-    }
-
     public static void Start(string prefsPath, TextWriter log)
     {
         HeadlessPlayer.Reset();
-        if (log != null)
-        {
-            HeadlessPlayer.Log = log;
-        }
+        HeadlessPlayer.Log = log;
         HeadlessPlayer.SetScreen(Scenes.ScreenWidth, Scenes.ScreenHeight);
         HeadlessPlayer.PrefsPath = prefsPath;
         Prefabs.Register();
@@ -117,7 +103,7 @@ public static class Commands
                     break;
                 case "key":
                     KeyCode key;
-                    if (words.Length != 2 || !Enum.TryParse(words[1], true, out key) || int.TryParse(words[1], out _))
+                    if (words.Length != 2 || !Enum.TryParse(words[1], true, out key))
                     {
                         output.WriteLine("unknown key '" + (words.Length > 1 ? words[1] : "") + "' (use a KeyCode name such as RightArrow)");
                         break;
