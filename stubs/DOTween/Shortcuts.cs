@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): plain headless implementation, not the plug-in.
 // The shortcut tweens on Unity objects (old ShortcutExtensions / 43 / 46 classes).
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -271,23 +272,35 @@ namespace DG.Tweening
     {
         public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.color;
-                return t => target.color = TweenMath.Lerp(from, endValue, t);
-            });
+            return ToColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
+            return ToAlpha(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        // The colour tween of any target with a colour, for SpriteRenderer here and Graphic in ShortcutExtensions46.
+        internal static Tweener ToColor(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color endValue, float duration)
+        {
             return new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
+                Color from = get();
+                return t => set(TweenMath.Lerp(from, endValue, t));
+            });
+        }
+
+        // Tweens only the alpha, leaving the rest of the colour as it is at each step.
+        internal static Tweener ToAlpha(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = get().a;
                 return t =>
                 {
-                    Color c = target.color;
+                    Color c = get();
                     c.a = TweenMath.Lerp(from, endValue, t);
-                    target.color = c;
+                    set(c);
                 };
             });
         }
@@ -310,11 +323,7 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.color;
-                return t => target.color = TweenMath.Lerp(from, endValue, t);
-            });
+            return ShortcutExtensions43.ToColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
@@ -334,16 +343,7 @@ namespace DG.Tweening
         // Also used by TextMeshPro labels (a Graphic here).
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return t =>
-                {
-                    Color c = target.color;
-                    c.a = TweenMath.Lerp(from, endValue, t);
-                    target.color = c;
-                };
-            });
+            return ShortcutExtensions43.ToAlpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
