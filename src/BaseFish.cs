@@ -1035,13 +1035,13 @@ public class BaseFish : MonoBehaviour
             return;
         beCollsion = true;
 
-        // The angle is negated and the body rotated past 360 degrees, and beCollsion blocks
-        // repeated crab collisions until the rotation completes.
+        // The angle is negated and the body rotated past 360 degrees onto it, and beCollsion
+        // blocks repeated crab collisions until the rotation completes.
         angle = -angle;
 
 
         move = false;
-        transform.DORotate(Vector3.forward * (-angle + 540), 1f, RotateMode.FastBeyond360).OnComplete(delegate ()
+        transform.DORotate(Vector3.forward * (angle + 540), 1f, RotateMode.FastBeyond360).OnComplete(delegate ()
           {
               move = true;
               beCollsion = false;

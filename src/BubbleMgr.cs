@@ -34,11 +34,11 @@ public class BubbleMgr : MonoBehaviour
 
     public void GoBackHome()
     {
-        // Despawned bubbles are never removed from the list, so it keeps growing and each call
-        // despawns them all again.
+        // The list is emptied here, so it holds only the bubbles of the current round.
         for (int i = 0; i < list.Count; i++)
         {
             list[i].BubbleDespawn();
         }
+        list.Clear();
     }
 }

@@ -629,7 +629,7 @@ public class FishMgr : MonoBehaviour
         if (pathFishList.Count == 0)
             return;
         if (tempWave != null)
-            Destroy(tempWave);
+            Destroy(tempWave.gameObject);
         //添加路径特效
         int _rnd = Random.Range(0, ResRefMgr.Instance.waveList.Count);
         tempWave = Instantiate(ResRefMgr.Instance.waveList[_rnd]);
@@ -800,6 +800,12 @@ public class FishMgr : MonoBehaviour
         minDouble = 0;
         bossDouble = 0;
         count = 0;
+
+        // The next path level again sends its first wave after 3 s, and this level's wave goes.
+        pathTimer = 0;
+        pathRate = 3;
+        if (tempWave != null)
+            Destroy(tempWave.gameObject);
 
         isPathCheckPoint = false;
         gameStart = false;

@@ -250,11 +250,12 @@ public class Fish_ciqiu: FishComFunc
 
     void Wink(){
         if(twWink!=null){
-            twWink.Play();
+            twWink.Restart();
         }
-        // A new non-auto-killed tweener is made each blink. The old one is only replayed, not
-        // killed.
-        twWink = closeEye.DOFade(1f, winkTime).SetEase(Ease.Flash,2).SetAutoKill(false);
+        else{
+            // Made once with auto-kill off; later blinks replay it.
+            twWink = closeEye.DOFade(1f, winkTime).SetEase(Ease.Flash,2).SetAutoKill(false);
+        }
     }
 
 

@@ -249,8 +249,9 @@ public class Fish_citun : FishComFunc
     void FishWink()
     {
         if (twWink != null)
-            twWink.Play();
-        twWink = eyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+            twWink.Restart();
+        else
+            twWink = eyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
     }
 
     /// <summary>

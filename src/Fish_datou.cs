@@ -284,19 +284,24 @@ public class Fish_datou : FishComFunc
 
     void FishWink()
     {
+        // Each eyelid's tweener is made once with auto-kill off; later blinks replay it.
         if (twleftWink != null)
         {
-            twleftWink.Play();
+            twleftWink.Restart();
         }
-        // A fresh non-auto-killed tweener is made every blink. The old one is only replayed and is
-        // not killed here.
-        twleftWink = leftEyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        else
+        {
+            twleftWink = leftEyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        }
 
         if (twrightWink != null)
         {
-            twrightWink.Play();
+            twrightWink.Restart();
         }
-        twrightWink = rightEyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        else
+        {
+            twrightWink = rightEyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        }
     }
 
     /// <summary>

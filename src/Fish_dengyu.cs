@@ -236,17 +236,20 @@ public class Fish_dengyu : FishComFunc
     }
 
     /// <summary>
-    /// A new fade tween is made on every blink, even when an earlier one was just played again.
+    /// The fade tween is made on the first blink and replayed on every later one.
     /// </summary>
     void FishWink()
     {
         if (twWink != null)
         {
-            twWink.Play();
+            twWink.Restart();
         }
-        // Flash easing with period 2 fades up and back, so the eyelid closes and opens once within
-        // 0.4 seconds.
-        twWink = eyelid.DOFade(1, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        else
+        {
+            // Flash easing with period 2 fades up and back, so the eyelid closes and opens once
+            // within 0.4 seconds.
+            twWink = eyelid.DOFade(1, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+        }
     }
 
     void UpdateWink()

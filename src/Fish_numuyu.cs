@@ -259,15 +259,14 @@ public class Fish_numuyu : FishComFunc
     /// </summary>
     private void FishWink()
     {
-        // Replays the kept tween if one exists. The line below still builds a new fade on closeEye
-        // on every blink.
-        if (twWink != null)
-            twWink.Play();
-
+        // Replays the kept tween if one exists; only the first blink builds it.
         // SetAutoKill(false) keeps the tween alive after it completes, so the next blink can reuse
         // it. Ease.Flash with overshoot 2 fades the closed-eye sprite in and back out within the
         // 0.4s, so the eye ends open.
-        twWink = closeEye.DOFade(1f, winkTime).SetEase(Ease.Flash, 2f).SetAutoKill(false);
+        if (twWink != null)
+            twWink.Restart();
+        else
+            twWink = closeEye.DOFade(1f, winkTime).SetEase(Ease.Flash, 2f).SetAutoKill(false);
     }
 
     /// <summary>

@@ -250,8 +250,9 @@ public class Fish_pangxie : FishComFunc
     void EyeAnimation()
     {
         if (twWink != null)
-            twWink.Play();
-        twWink = eyelid.DOFade(1, time).SetEase(Ease.Flash, 2).SetAutoKill(false);
+            twWink.Restart();
+        else
+            twWink = eyelid.DOFade(1, time).SetEase(Ease.Flash, 2).SetAutoKill(false);
     }
 
     /// <summary>

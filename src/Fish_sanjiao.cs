@@ -370,9 +370,9 @@ public class Fish_sanjiao : FishComFunc
         // seen.
         eyePointSamll.AppendCallback(() =>
         {
-            // 9 for the left and 8 for the right match the small-pupil indices that ChangeColor
+            // 8 for the left and 9 for the right match the small-pupil indices that ChangeColor
             // uses.
-            ChangeEyePoint(9, 8);
+            ChangeEyePoint(8, 9);
         });
 
         //眼球回弹

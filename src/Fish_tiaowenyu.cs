@@ -228,14 +228,15 @@ public class Fish_tiaowenyu : FishComFunc
 
     /// <summary>
     /// The eyelid tween has autokill turned off so it stays reusable. Ease.Flash with 2 flashes
-    /// makes it close and reopen within winkTime. A new tween is still made on every blink; Play on
-    /// the old one does not replace it.
+    /// makes it close and reopen within winkTime. Only the first blink makes it; later ones replay
+    /// it.
     /// </summary>
     void FishWink()
     {
         if (twWink != null)
-            twWink.Play();
-        twWink = eyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
+            twWink.Restart();
+        else
+            twWink = eyelid.DOFade(1f, winkTime).SetEase(Ease.Flash, 2).SetAutoKill(false);
     }
 
 

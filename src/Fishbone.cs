@@ -12,6 +12,7 @@ public class Fishbone : MonoBehaviour {
     float suckTimer = 0;
     bool move;
     public Transform target;
+    Tweener twFade;
 	// Use this for initialization
 	void Start () {
 	
@@ -53,12 +54,18 @@ public class Fishbone : MonoBehaviour {
         // Resets pooled state before reuse: falls at 2.5–5 units per second and fades out over 5
         // s.
         beSuck = false;
+        suckTimer = 0;
         speed = UnityEngine.Random.Range(2.5f, 5f);
         move = true;
         transform.localScale = Vector3.one;
         transform.position = pos;
         spRender.color = Color.white;
-        spRender.DOFade(0, 5).OnComplete(() =>
+        // Kills the fade of the bone's last use, so it cannot despawn this one early.
+        if (twFade != null)
+        {
+            twFade.Kill();
+        }
+        twFade = spRender.DOFade(0, 5).OnComplete(() =>
         {
             if (gameObject.activeSelf)
             {

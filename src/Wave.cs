@@ -46,15 +46,4 @@ public class Wave : MonoBehaviour
             }
         }
     }
-
-    /// <summary>
-    /// FishMgr destroys only this component, so the path object goes with it.
-    /// </summary>
-    void OnDestroy()
-    {
-        if (gameObject != null)
-        {
-            Destroy(gameObject);
-        }
-    }
 }

@@ -339,7 +339,7 @@ public class Fish_pangyu : FishComFunc
             .Insert(0, rightEyePoint.transform.DOScale(0, winkTime))
             .AppendCallback(() =>
             {
-                ChangeEyePoint(9, 10);
+                ChangeEyePoint(10, 9);
             })
             .Append(leftEyePoint.transform.DOScale(1, winkTime))
             .Insert(winkTime, rightEyePoint.transform.DOScale(1, winkTime))
@@ -358,14 +358,14 @@ public class Fish_pangyu : FishComFunc
         }
         else
         {
-            // This mirrors EyeAnimationToSmall, using the big pupil sprites 7 and 8 and ending
-            // with bigEye true.
+            // This mirrors EyeAnimationToSmall, using the big pupil sprites (left 8, right 7, as
+            // ChangeColor gives them) and ending with bigEye true.
             eyePointBig = DOTween.Sequence();
             eyePointBig.Append(leftEyePoint.transform.DOScale(0, winkTime))
             .Insert(0, rightEyePoint.transform.DOScale(0, winkTime))
             .AppendCallback(() =>
             {
-                ChangeEyePoint(7, 8);
+                ChangeEyePoint(8, 7);
             })
             .Append(leftEyePoint.transform.DOScale(1, winkTime))
             .Insert(winkTime, rightEyePoint.transform.DOScale(1, winkTime))

@@ -109,6 +109,7 @@ public class PlayJobTests
         {
             Assert.DoesNotContain(Fish(p), f => f.size == "Boss");
             most = Math.Max(most, Play.All<BaseFish>().Count(f => f.gameObject.activeInHierarchy && !f.pathFish));
+            Assert.Single(HeadlessPlayer.AllGameObjects(), g => g.name.StartsWith("Wave0"));
             p.Wait(1);
         }
         Assert.True(most > 4);
@@ -166,6 +167,67 @@ public class PlayJobTests
         p.Wait(4);
         Assert.True(bone && coin && buff);
         Assert.Equal((12 * all).ToString(), p.Text("rewardCoinText"));
+    }
+
+    /// <summary>
+    /// A bone sucked in and used again falls with its own fade and is pulled in from the start:
+    /// the fade of its first use does not despawn it, nor does the first suction's time carry over.
+    /// </summary>
+    [Fact]
+    public void ReusedBoneGetsItsOwnFadeAndSuction()
+    {
+        Play p = new Play();
+        Transform gun = new GameObject("gun").transform;
+        gun.position = new Vector3(0, 50, 0);
+        Fishbone bone = GamePool.SpawnFishBone(FishMgr.Instance).GetComponent<Fishbone>();
+        bone.FishBoneDespawn(Vector3.zero);
+        bone.Besuck(gun);
+        Assert.True(WaitFor(p, () => !bone.gameObject.activeSelf, 5));
+
+        Fishbone again = GamePool.SpawnFishBone(FishMgr.Instance).GetComponent<Fishbone>();
+        Assert.Same(bone, again);
+        again.FishBoneDespawn(Vector3.zero);
+        p.Wait(2);
+        Assert.True(again.gameObject.activeSelf);
+
+        again.Besuck(gun);
+        p.Wait(0.05f);
+        Assert.True(again.transform.localScale.x > 0.9f);
+    }
+
+    /// <summary>Each blink replays the fish's one kept eyelid tween instead of making another.</summary>
+    [Theory]
+    [InlineData(FishName.ciqiu)]
+    [InlineData(FishName.citun)]
+    [InlineData(FishName.datou)]
+    [InlineData(FishName.dengyu)]
+    [InlineData(FishName.numuyu)]
+    [InlineData(FishName.pangxie)]
+    [InlineData(FishName.tiaowenyu)]
+    public void BlinksReplayTheOneKeptEyelidTween(FishName name)
+    {
+        Play p = new Play();
+        BaseFish fish = FishMgr.Instance.CreateDesignatedFish(name, FishSize.Small, 1000);
+        fish.CommonEnterGame();
+        p.Wait(20);
+        Assert.All(fish.GetComponentsInChildren<SpriteRenderer>(true),
+            r => Assert.InRange(DG.Tweening.DOTween.TweensByTarget(r)?.Count ?? 0, 0, 1));
+    }
+
+    /// <summary>After a blink to small pupils each eye shows the sprite ChangeColor gives it.</summary>
+    [Fact]
+    public void BlinkKeepsEachPupilOnItsSide()
+    {
+        Play p = new Play();
+        BaseFish fish = FishMgr.Instance.CreateDesignatedFish(FishName.sanjiao, FishSize.Small, 1000);
+        fish.CommonEnterGame();
+        Fish_sanjiao sanjiao = fish.GetComponent<Fish_sanjiao>();
+        Assert.True(WaitFor(p, () => !sanjiao.bigEye, 10));
+        Sprite[] shown = { sanjiao.leftEyePoint.sprite, sanjiao.rightEyePoint.sprite };
+
+        sanjiao.ChangeColor();
+
+        Assert.Equal(shown, new[] { sanjiao.leftEyePoint.sprite, sanjiao.rightEyePoint.sprite });
     }
 
     /// <summary>

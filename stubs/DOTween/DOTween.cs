@@ -55,6 +55,13 @@ namespace DG.Tweening
             return new Sequence();
         }
 
+        // The live top-level tweeners made on that target (kept ones included), or null if none.
+        public static System.Collections.Generic.List<Tween> TweensByTarget(object target, bool playingOnly = false)
+        {
+            System.Collections.Generic.List<Tween> list = TweenRunner.All().FindAll(t => t.active && t.HasTarget(target) && (!playingOnly || t.playing));
+            return list.Count > 0 ? list : null;
+        }
+
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return new Tweener(null, duration, () =>

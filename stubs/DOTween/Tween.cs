@@ -46,6 +46,11 @@ namespace DG.Tweening
 
         internal abstract bool TargetGone();
 
+        internal virtual bool HasTarget(object target)
+        {
+            return false;
+        }
+
         internal virtual void Startup()
         {
         }
@@ -202,6 +207,11 @@ namespace DG.Tweening
             hasTarget = !ReferenceEquals(target, null);
             this.duration = duration;
             this.setup = setup;
+        }
+
+        internal override bool HasTarget(object target)
+        {
+            return hasTarget && ReferenceEquals(this.target, target);
         }
 
         internal override bool TargetGone()
@@ -465,6 +475,11 @@ namespace DG.Tweening
                 }
             }
             current.tweens.Add(tween);
+        }
+
+        internal static List<Tween> All()
+        {
+            return current == null ? new List<Tween>() : current.tweens;
         }
 
         void Update()
