@@ -116,6 +116,7 @@ public class GamePlayerControl : MonoBehaviour
             GuideFingerMove();
             isMouseUp = false;
             isMouseDown = true;
+            lastMousePosition = Vector3.zero;//置位初始值
 
             DDEvent.SendEvent(GameEventType.FingerDown, null);
         }
@@ -148,6 +149,9 @@ public class GamePlayerControl : MonoBehaviour
                 GuideFingerMove();
                 isMouseUp = false;
                 isMouseDown = true;
+                // A new touch starts a new drag even when the last one never ended here (cancelled,
+                // lifted with another finger or while control was off).
+                lastMousePosition = Vector3.zero;//置位初始值
                 DDEvent.SendEvent(GameEventType.FingerDown, null);
             }
 

@@ -145,6 +145,28 @@ public class PlayJobTests
     }
 
     /// <summary>
+    /// A finger held through a win is lifted after control closed, so the player never sees it
+    /// end; the first touch of the next round must still start a new drag, not jump.
+    /// </summary>
+    [Fact]
+    public void ATouchAfterALiftControlMissedStartsANewDrag()
+    {
+        Play p = Playing(3, 80);
+        p.Do("touch 360 300");
+        Assert.Equal(GameSate.Success, p.PlayUntilEnd(90));
+        p.Wait(2.5f);
+        p.Do("release");
+        p.Wait(2);
+        p.Click("oneTimeButton");
+        p.Wait(2);
+        p.StartLevel();
+        Vector3 from = GameMgr.Instance.player.transform.position;
+        p.Do("touch 100 900");
+        p.Wait(0.1f);
+        Assert.Equal(from, GameMgr.Instance.player.transform.position);
+    }
+
+    /// <summary>
     /// The round holds pre-built children besides the first fish; it can only be won when each one
     /// came out and died, and every fish pays its coin into the counter.
     /// </summary>
