@@ -245,14 +245,14 @@ public class HelpPlayer : MonoBehaviour
     private void Update()
     {
         // Outside Gaming the suction gun is hidden every frame. The next check turns it back on
-        // once play resumes.
+        // once play resumes, unless the fighter is leaving.
         if(GameMgr.Instance.curState != GameSate.Gaming)
         {
             if (suckFishGun.activeSelf)
                 suckFishGun.SetActive(false);
         }
 
-        if (weaponType == WeaponType.SuckFish && !suckFishGun.activeSelf && GameMgr.Instance.curState == GameSate.Gaming)
+        if (weaponType == WeaponType.SuckFish && !suckFishGun.activeSelf && GameMgr.Instance.curState == GameSate.Gaming && !leave)
         {
             suckFishGun.SetActive(true);
         }

@@ -273,6 +273,22 @@ public class PlayJobTests
         Assert.False(Visible("HelpPlayer"));
     }
 
+    /// <summary>A helper that drew the suction gun (seed 7) shows it while it helps and hides it when it leaves.</summary>
+    [Fact]
+    public void LeavingHelperKeepsItsSuctionGunHidden()
+    {
+        Play p = Playing(1, 20);
+        UnityEngine.Random.InitState(7);
+        BuffMgr.Instance.StartCallSupportBuffTimer();
+        HelpPlayer helper = BuffMgr.Instance.helpPlayer;
+        Assert.Equal(WeaponType.SuckFish, helper.weaponType);
+        p.Wait(9);
+        Assert.True(helper.suckFishGun.activeSelf);
+        p.Wait(2);
+        Assert.Equal(GameSate.Gaming, GameMgr.Instance.curState);
+        Assert.False(helper.suckFishGun.activeSelf);
+    }
+
     [Fact]
     public void ProgressBarFallsAndWarningsAndBackgroundChangeOnABossLevel()
     {
