@@ -402,14 +402,20 @@ public class HomePanel : BasePanel
     private void UpdateLevelInfo()
     {
         // On the first checkpoint there is no previous level, so only the current and next markers
-        // are spawned.
+        // are spawned, and only when missing, as below, so a lost round does not add a second pair.
         if (GamePref.sInstance.CheckpointLevel == 1)
         {
-            curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.Boss: LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
+            if (curUILvlPrefab == null)
+            {
+                curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
+                curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.Boss: LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
+            }
 
-            nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
+            if (nextUILvlPrefab == null)
+            {
+                nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
+                nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
+            }
         }
         else
         {
