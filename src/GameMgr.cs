@@ -193,6 +193,8 @@ public class GameMgr : MonoBehaviour
     public void StartGame()
     {
         FishMgr.Instance.Init();
+        // Each round starts with its own two revives, however the last round ended.
+        reliveCount = 0;
         Instance.player.InitEnterGame();
         BuffMgr.Instance.SetBuffListByCheckpointLevel();
         curState = GameSate.Gaming;

@@ -385,6 +385,48 @@ public class PlayJobTests
         Assert.NotNull(p.Text("rewardCoinText"));
     }
 
+    /// <summary>Steers the player onto the first fish in play until it dies.</summary>
+    static void SteerIntoAFish(Play p)
+    {
+        Vector2 finger = new Vector2(360, 300);
+        p.Do("touch 360 300");
+        Assert.True(WaitFor(p, () =>
+        {
+            BaseFish fish = Play.All<BaseFish>().FirstOrDefault(f => f.enterGame && !f.death);
+            if (fish != null)
+            {
+                Vector3 gap = fish.transform.position - GameMgr.Instance.player.transform.position;
+                finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
+                p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+            }
+            return GameMgr.Instance.curState == GameSate.Fail;
+        }, 30));
+        p.Do("release");
+    }
+
+    /// <summary>
+    /// A round lost on level 1 after one revive: home shows one current and one next marker, and
+    /// the next round offers its own revives again.
+    /// </summary>
+    [Fact]
+    public void AfterALostRoundHomeKeepsTwoMarkersAndTheNextRoundOffersRevive()
+    {
+        Play p = Level(1, 1);
+        p.StartLevel();
+        SteerIntoAFish(p);
+        p.Wait(2.5f);
+        p.Click("reliveButton");
+        SteerIntoAFish(p);
+        p.Wait(7.5f);
+        p.Click("oneTimeButton");
+        p.Wait(2);
+        Assert.Equal(2, Play.All<UILvlPrefab>().Count(u => u.gameObject.activeInHierarchy));
+        p.StartLevel();
+        SteerIntoAFish(p);
+        p.Wait(2.5f);
+        Assert.Contains("panels: HomePanel, RelivePanel", p.Show());
+    }
+
     [Fact]
     public void ReviveTimeoutOrMissingAdEndsInTheFailScreen()
     {
