@@ -124,6 +124,9 @@ public class RelivePanel : BasePanel
 		GamePool.DaltelioSpawn按钮点击音效 (this);
 		if (DDAd.sInstance.RewardAdIsReady())
 		{
+			// The timeout is cancelled before the ad plays, so an ad longer than the countdown
+			// cannot report failure while its callback revives.
+			this.DelayKill("enterResultPanel");
 			DDAd.sInstance.RewardAdShow (aSuccess =>
 			{
 				if (aSuccess)
