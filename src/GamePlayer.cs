@@ -231,6 +231,8 @@ public class GamePlayer : MonoBehaviour
             case WeaponType.SuckFish:
                 if (flag)
                 {
+                    // A hide still pending from a switch-off just before is cancelled.
+                    this.DelayKill("hideSuckFishGun");
                     suckFishGun.SetActive(true);
                     // Every renderer is reset to the faded colour first so the fade-in always
                     // starts from the same alpha, even when interrupting a fade-out.
@@ -260,8 +262,8 @@ public class GamePlayer : MonoBehaviour
                     }
 
                     // Hidden after half of the one-second fade-out, so the gun vanishes before it
-                    // is fully transparent.
-                    this.DelayCall(0.5f, () => { suckFishGun.SetActive(false); });
+                    // is fully transparent; named so a switch back on can cancel it.
+                    this.DelayCall("hideSuckFishGun", 0.5f, () => { suckFishGun.SetActive(false); });
                 }
                 break;
         }

@@ -289,6 +289,17 @@ public class PlayJobTests
         Assert.False(helper.suckFishGun.activeSelf);
     }
 
+    /// <summary>A round started at once after a reset keeps the suction gun shown, the reset's hiding undone.</summary>
+    [Fact]
+    public void SuctionGunStaysShownWhenARoundStartsRightAfterAReset()
+    {
+        Play p = Playing(1, 20, g => { g.UnlockSuck = true; g.CurWeaponType = (int)WeaponType.SuckFish; });
+        GameMgr.Instance.GoBackHome();
+        UIMgr.Instance.GetHomePanel().ClickStartGame();
+        p.Wait(1);
+        Assert.True(GameMgr.Instance.player.suckFishGun.activeSelf);
+    }
+
     [Fact]
     public void ProgressBarFallsAndWarningsAndBackgroundChangeOnABossLevel()
     {
