@@ -79,9 +79,9 @@ public class GamePlayerShootBullet : MonoBehaviour
             maxCount = 14;
         }
 
-        // rate/maxCount is integer division, so the interval steps in whole values; a rate below
-        // maxCount gives division by zero and an infinite interval, so no shots.
-        addRate = (1f / (rate / maxCount));
+        // rate bullets a second in volleys of maxCount: level 25 gives 34 / 4 = 8.5 volleys a
+        // second, one every 1/8.5 seconds.
+        addRate = (1f / ((float)rate / maxCount));
     }
 
     private void SetShootRateAndBulletCount()
@@ -94,7 +94,7 @@ public class GamePlayerShootBullet : MonoBehaviour
         }
 
 
-        addRate = (1f / (rate / maxCount));
+        addRate = (1f / ((float)rate / maxCount));
     }
 
     /// <summary>

@@ -237,9 +237,9 @@ public class HelpPlayer : MonoBehaviour
         maxCount = GamePref.sInstance.SSLvl / 10 + 2;
         if (maxCount > 14)
             maxCount = 14;
-        // Integer division: with a = 100 and maxCount = 4, a / maxCount is 25 and addRate is 0.04
-        // seconds. If a is smaller than maxCount the quotient is 0 and addRate becomes infinity.
-        addRate = 1f / ( a / maxCount);
+        // With a = 100 and maxCount = 4, a / maxCount is 25 and addRate is 0.04 seconds; a = 34
+        // gives 8.5 volleys a second, not 8.
+        addRate = 1f / ( (float)a / maxCount);
     }
 
     private void Update()

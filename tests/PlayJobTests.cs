@@ -205,7 +205,7 @@ public class PlayJobTests
         };
         foreach (var (level, fire, effects) in levels)
         {
-            Play p = Playing(level, fire, g => g.SSLvl = 30);
+            Play p = Playing(level, fire, g => g.SSLvl = 31);
             HashSet<string> seen = new HashSet<string>();
             Dictionary<BaseFish, double> hp = new Dictionary<BaseFish, double>();
             Dictionary<BaseFish, List<BaseFish>> split = new Dictionary<BaseFish, List<BaseFish>>();
@@ -249,7 +249,7 @@ public class PlayJobTests
     [Fact]
     public void PickedBuffShowsItsIconAndHelperUntilItsTimeEnds()
     {
-        Play p = Playing(12, 20);
+        Play p = Playing(12, 19);
         GameBuff buff = null;
         Func<GameBuff> support = () =>
             Play.All<GameBuff>().FirstOrDefault(b => b.enterGame && b.type == BuffType.CallSupportBuff);
@@ -343,6 +343,37 @@ public class PlayJobTests
         Assert.All(hits, h => Assert.Equal(Math.Round(h), h, 3));
         BigInteger step = hits.Select(h => new BigInteger(Math.Round(h))).Aggregate(BigInteger.GreatestCommonDivisor);
         Assert.Equal(BigInteger.One, step);
+    }
+
+    /// <summary>The frames between the player's volleys over two seconds, the first gap left out.</summary>
+    static IEnumerable<int> VolleyGaps()
+    {
+        List<int> volleys = new List<int>();
+        HashSet<Bullet> before = new HashSet<Bullet>();
+        for (int frame = 0; frame < 100; frame++)
+        {
+            HeadlessPlayer.Frame();
+            HashSet<Bullet> now = Play.All<Bullet>().Where(b => b.gameObject.activeInHierarchy).ToHashSet();
+            if (now.Except(before).Any())
+            {
+                volleys.Add(frame);
+            }
+            before = now;
+        }
+        return volleys.Skip(1).Zip(volleys.Skip(2), (a, b) => b - a).Distinct();
+    }
+
+    /// <summary>
+    /// Shooting speed level 4 fires 13 bullets a second in pairs, a volley each 2/13 s, which the
+    /// 0.02 s step makes 8 frames; the speed buff's level 14 fires 23 in threes, 3/23 s, 7 frames.
+    /// </summary>
+    [Fact]
+    public void VolleysFollowTheShootingSpeedOfTheSavedAndBuffedLevel()
+    {
+        Playing(1, 4);
+        Assert.Equal(new[] { 8 }, VolleyGaps());
+        GameMgr.Instance.player.EatShootSpeedBuff();
+        Assert.Equal(new[] { 7 }, VolleyGaps());
     }
 
     [Fact]
