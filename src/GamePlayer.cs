@@ -676,7 +676,7 @@ public class GamePlayer : MonoBehaviour
         }
         // Darkens the body to show slowed movement; ResetLimitMoveAnimation brings it back to
         // white.
-        bodySprender.DOColor(Color.black, limitMoveAnimationTime);
+        twLimitMoveAnimation = bodySprender.DOColor(Color.black, limitMoveAnimationTime);
     }
 
     /// <summary>
@@ -688,7 +688,7 @@ public class GamePlayer : MonoBehaviour
         {
             twLimitMoveAnimation.Kill();
         }
-        bodySprender.DOColor(Color.white, limitMoveAnimationTime);
+        twLimitMoveAnimation = bodySprender.DOColor(Color.white, limitMoveAnimationTime);
     }
     #endregion
 
