@@ -61,9 +61,8 @@ public class ProtectiveCoverRoot : MonoBehaviour
         sprenderLeft.transform.parent.DOBlendableLocalMoveBy(Vector3.left, _time);
         sprenderRight.transform.parent.DOBlendableLocalMoveBy(Vector3.right, _time);
 
-        // Deactivation waits for the fixed 0.5 seconds, not _time. A longer _time cuts the fade
-        // short, and a shorter one leaves the object visible and idle for a moment.
-        this.DelayCall(time, () =>
+        // Deactivation waits for the same _time, so the fade and the move finish first.
+        this.DelayCall(_time, () =>
         {
             gameObject.SetActive(false);
         });    
