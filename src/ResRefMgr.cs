@@ -389,16 +389,15 @@ public class ResRefMgr : ScriptableObject
     }
 
     /// <summary>
-    /// Only one shake runs at a time across all buttons; the previous one is killed and its scale
-    /// reset to one so the shakes do not stack into a lasting scale change.
+    /// Only one shake runs at a time across all buttons; the previous one is completed, which puts
+    /// its button back at its scale, and the scale of the button passed now is reset to one, so
+    /// the shakes do not stack into a lasting scale change.
     /// </summary>
     public void ClickButtonTweener(Transform bt)
     {
         if (tw != null)
         {
-            TweenExtensions.Kill(tw, false);
-            // Resets the scale of the button passed now, not of the one the old shake was on, so
-            // that button can stay at its shaken scale.
+            TweenExtensions.Kill(tw, true);
             bt.localScale = Vector3.one;
         }
         tw = bt.DOShakeScale(tweenTime, Vector3.one * 0.1f, 10, 90);
