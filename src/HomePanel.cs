@@ -376,10 +376,8 @@ public class HomePanel : BasePanel
             energyTimerText.gameObject.SetActive(false);
         else
             energyTimerText.gameObject.SetActive(true);
-        // UpdateEnergyInfo is driven once per second by the "Energy1f" repeat, so each call is one
-        // tick of the countdown; calling it from elsewhere (PanelEnter, the UpdateEnergy event)
-        // also consumes a second.
-        GamePref.sInstance.EnergyTimer--;
+        // The countdown ticks only in the once-per-second "Energy1f" repeat; calls from elsewhere
+        // (PanelEnter, the UpdateEnergy event) only show it.
         if(GamePref.sInstance.EnergyTimer == 0)
         {
             // The countdown restarts at 300 ticks, so with the once-per-second repeat one energy
@@ -1013,6 +1011,7 @@ public class HomePanel : BasePanel
                 energyTimerText.text = string.Empty;
                 return;
             }
+            GamePref.sInstance.EnergyTimer--;
             UpdateEnergyInfo();
         });
 

@@ -85,8 +85,8 @@ public class HomeJobTests
     {
         Play play = new Play(p => { p.Energy = 70; p.EnergyTimer = 4; });
         Assert.Equal("70", play.Text("energyText"));
-        Assert.Equal("00:01+1", play.Text("energyTimerText"));
-        play.Wait(1);
+        Assert.Equal("00:03+1", play.Text("energyTimerText"));
+        play.Wait(3);
         Assert.Equal("71", play.Text("energyText"));
         Assert.Matches(@"^0(4:59|5:00)\+1$", play.Text("energyTimerText"));
         play.Wait(60);
@@ -98,7 +98,7 @@ public class HomeJobTests
     public void EnergyStopsAtEightyAndItsCountdownHalts()
     {
         Play play = new Play(p => { p.Energy = 79; p.EnergyTimer = 4; });
-        play.Wait(2);
+        play.Wait(3);
         Assert.Equal(80, GamePref.sInstance.Energy);
         int timer = GamePref.sInstance.EnergyTimer;
         play.Wait(20);
