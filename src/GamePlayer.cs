@@ -853,9 +853,11 @@ public class GamePlayer : MonoBehaviour
     {
         // Every speed buff adds ten temporary levels; they build up until InitStart clears them.
         tempSSlv += 10;
-        // This sets the scale directly, so the DOScale below tweens from the new value to itself
-        // and no animation shows.
+        // This sets the scale directly, so the old scale is put back for the DOScale below to
+        // tween from.
+        Vector3 preScale = suckFishGun.transform.localScale;
         UpdateSuckInfoBySSLVl(tempSSlv );
+        suckFishGun.transform.localScale = preScale;
         suckFishGun.transform.DOScale(new Vector3(suckScaleX, suckScaleY, 1), 0.5f);
 
         DDEvent.SendEvent(GameEventType.HelpPlayerSuckSpeedUp, null);
@@ -868,7 +870,9 @@ public class GamePlayer : MonoBehaviour
     {
         // Scale from the saved level alone; tempSSlv is left as is, so the next speed buff builds
         // on the previous total.
+        Vector3 preScale = suckFishGun.transform.localScale;
         UpdateSuckInfoBySSLVl();
+        suckFishGun.transform.localScale = preScale;
         suckFishGun.transform.DOScale(new Vector3(suckScaleX, suckScaleY, 1), 0.5f);
         DDEvent.SendEvent(GameEventType.HelpPlayerSuckRecover, null);
     }
