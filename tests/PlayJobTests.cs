@@ -245,6 +245,14 @@ public class PlayJobTests
         }
     }
 
+    /// <summary>Moves the held finger so that the player reaches the target in the next frame.</summary>
+    static void Steer(Play p, ref Vector2 finger, Vector3 target)
+    {
+        Vector3 gap = target - GameMgr.Instance.player.transform.position;
+        finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
+        p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+    }
+
     /// <summary>Level 12 drops a support buff at a set time; the player is steered onto it.</summary>
     [Fact]
     public void PickedBuffShowsItsIconAndHelperUntilItsTimeEnds()
@@ -259,9 +267,7 @@ public class PlayJobTests
         p.Do("touch 360 300");
         Assert.True(WaitFor(p, () =>
         {
-            Vector3 gap = buff.transform.position - GameMgr.Instance.player.transform.position;
-            finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
-            p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+            Steer(p, ref finger, buff.transform.position);
             return icon();
         }, 10));
         p.Do("release");
@@ -437,9 +443,7 @@ public class PlayJobTests
             BaseFish fish = Play.All<BaseFish>().FirstOrDefault(f => f.enterGame && !f.death);
             if (fish != null)
             {
-                Vector3 gap = fish.transform.position - GameMgr.Instance.player.transform.position;
-                finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
-                p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+                Steer(p, ref finger, fish.transform.position);
             }
             return GameMgr.Instance.curState == GameSate.Fail;
         }, 30));
