@@ -231,6 +231,8 @@ public class GamePlayer : MonoBehaviour
             case WeaponType.SuckFish:
                 if (flag)
                 {
+                    // A hide still pending from a switch-off just before is cancelled.
+                    this.DelayKill("hideSuckFishGun");
                     suckFishGun.SetActive(true);
                     // Every renderer is reset to the faded colour first so the fade-in always
                     // starts from the same alpha, even when interrupting a fade-out.
@@ -260,8 +262,8 @@ public class GamePlayer : MonoBehaviour
                     }
 
                     // Hidden after half of the one-second fade-out, so the gun vanishes before it
-                    // is fully transparent.
-                    this.DelayCall(0.5f, () => { suckFishGun.SetActive(false); });
+                    // is fully transparent; named so a switch back on can cancel it.
+                    this.DelayCall("hideSuckFishGun", 0.5f, () => { suckFishGun.SetActive(false); });
                 }
                 break;
         }
@@ -674,7 +676,7 @@ public class GamePlayer : MonoBehaviour
         }
         // Darkens the body to show slowed movement; ResetLimitMoveAnimation brings it back to
         // white.
-        bodySprender.DOColor(Color.black, limitMoveAnimationTime);
+        twLimitMoveAnimation = bodySprender.DOColor(Color.black, limitMoveAnimationTime);
     }
 
     /// <summary>
@@ -686,7 +688,7 @@ public class GamePlayer : MonoBehaviour
         {
             twLimitMoveAnimation.Kill();
         }
-        bodySprender.DOColor(Color.white, limitMoveAnimationTime);
+        twLimitMoveAnimation = bodySprender.DOColor(Color.white, limitMoveAnimationTime);
     }
     #endregion
 
@@ -851,9 +853,11 @@ public class GamePlayer : MonoBehaviour
     {
         // Every speed buff adds ten temporary levels; they build up until InitStart clears them.
         tempSSlv += 10;
-        // This sets the scale directly, so the DOScale below tweens from the new value to itself
-        // and no animation shows.
+        // This sets the scale directly, so the old scale is put back for the DOScale below to
+        // tween from.
+        Vector3 preScale = suckFishGun.transform.localScale;
         UpdateSuckInfoBySSLVl(tempSSlv );
+        suckFishGun.transform.localScale = preScale;
         suckFishGun.transform.DOScale(new Vector3(suckScaleX, suckScaleY, 1), 0.5f);
 
         DDEvent.SendEvent(GameEventType.HelpPlayerSuckSpeedUp, null);
@@ -866,7 +870,9 @@ public class GamePlayer : MonoBehaviour
     {
         // Scale from the saved level alone; tempSSlv is left as is, so the next speed buff builds
         // on the previous total.
+        Vector3 preScale = suckFishGun.transform.localScale;
         UpdateSuckInfoBySSLVl();
+        suckFishGun.transform.localScale = preScale;
         suckFishGun.transform.DOScale(new Vector3(suckScaleX, suckScaleY, 1), 0.5f);
         DDEvent.SendEvent(GameEventType.HelpPlayerSuckRecover, null);
     }

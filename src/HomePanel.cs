@@ -376,10 +376,8 @@ public class HomePanel : BasePanel
             energyTimerText.gameObject.SetActive(false);
         else
             energyTimerText.gameObject.SetActive(true);
-        // UpdateEnergyInfo is driven once per second by the "Energy1f" repeat, so each call is one
-        // tick of the countdown; calling it from elsewhere (PanelEnter, the UpdateEnergy event)
-        // also consumes a second.
-        GamePref.sInstance.EnergyTimer--;
+        // The countdown ticks only in the once-per-second "Energy1f" repeat; calls from elsewhere
+        // (PanelEnter, the UpdateEnergy event) only show it.
         if(GamePref.sInstance.EnergyTimer == 0)
         {
             // The countdown restarts at 300 ticks, so with the once-per-second repeat one energy
@@ -402,14 +400,20 @@ public class HomePanel : BasePanel
     private void UpdateLevelInfo()
     {
         // On the first checkpoint there is no previous level, so only the current and next markers
-        // are spawned.
+        // are spawned, and only when missing as below, so a lost round adds no second pair.
         if (GamePref.sInstance.CheckpointLevel == 1)
         {
-            curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.Boss: LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
+            if (curUILvlPrefab == null)
+            {
+                curUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
+                curUILvlPrefab.SetTypeMid(GamePref.IsBossCheckPoint()? LvlPrefabType.Boss: LvlPrefabType.Yellow, GamePref.sInstance.CheckpointLevel, cur);
+            }
 
-            nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
-            nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
+            if (nextUILvlPrefab == null)
+            {
+                nextUILvlPrefab = GamePool.SpawnUILvlPrefab(this).GetComponent<UILvlPrefab>();
+                nextUILvlPrefab.SetType(GamePref.IsBossCheckPoint(GamePref.sInstance.CheckpointLevel+1)? LvlPrefabType.Boss : LvlPrefabType.White, GamePref.sInstance.CheckpointLevel+1,next);
+            }
         }
         else
         {
@@ -1007,6 +1011,7 @@ public class HomePanel : BasePanel
                 energyTimerText.text = string.Empty;
                 return;
             }
+            GamePref.sInstance.EnergyTimer--;
             UpdateEnergyInfo();
         });
 

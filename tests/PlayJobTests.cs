@@ -146,6 +146,28 @@ public class PlayJobTests
     }
 
     /// <summary>
+    /// A finger held through a win is lifted after control closed, so the player never sees it
+    /// end; the first touch of the next round must still start a new drag, not jump.
+    /// </summary>
+    [Fact]
+    public void ATouchAfterALiftControlMissedStartsANewDrag()
+    {
+        Play p = Playing(3, 80);
+        p.Do("touch 360 300");
+        Assert.Equal(GameSate.Success, p.PlayUntilEnd(90));
+        p.Wait(2.5f);
+        p.Do("release");
+        p.Wait(2);
+        p.Click("oneTimeButton");
+        p.Wait(2);
+        p.StartLevel();
+        Vector3 from = GameMgr.Instance.player.transform.position;
+        p.Do("touch 100 900");
+        p.Wait(0.1f);
+        Assert.Equal(from, GameMgr.Instance.player.transform.position);
+    }
+
+    /// <summary>
     /// The round holds pre-built children besides the first fish; it can only be won when each one
     /// came out and died, and every fish pays its coin into the counter.
     /// </summary>
@@ -245,7 +267,7 @@ public class PlayJobTests
         };
         foreach (var (level, fire, effects) in levels)
         {
-            Play p = Playing(level, fire, g => g.SSLvl = 30);
+            Play p = Playing(level, fire, g => g.SSLvl = 31);
             HashSet<string> seen = new HashSet<string>();
             Dictionary<BaseFish, double> hp = new Dictionary<BaseFish, double>();
             Dictionary<BaseFish, List<BaseFish>> split = new Dictionary<BaseFish, List<BaseFish>>();
@@ -285,11 +307,19 @@ public class PlayJobTests
         }
     }
 
+    /// <summary>Moves the held finger so that the player reaches the target in the next frame.</summary>
+    static void Steer(Play p, ref Vector2 finger, Vector3 target)
+    {
+        Vector3 gap = target - GameMgr.Instance.player.transform.position;
+        finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
+        p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+    }
+
     /// <summary>Level 12 drops a support buff at a set time; the player is steered onto it.</summary>
     [Fact]
     public void PickedBuffShowsItsIconAndHelperUntilItsTimeEnds()
     {
-        Play p = Playing(12, 20);
+        Play p = Playing(12, 19);
         GameBuff buff = null;
         Func<GameBuff> support = () =>
             Play.All<GameBuff>().FirstOrDefault(b => b.enterGame && b.type == BuffType.CallSupportBuff);
@@ -299,9 +329,7 @@ public class PlayJobTests
         p.Do("touch 360 300");
         Assert.True(WaitFor(p, () =>
         {
-            Vector3 gap = buff.transform.position - GameMgr.Instance.player.transform.position;
-            finger += new Vector2(gap.x, gap.y) * (100 / 1.38f);
-            p.Do(FormattableString.Invariant($"move {finger.x:0.#} {finger.y:0.#}"));
+            Steer(p, ref finger, buff.transform.position);
             return icon();
         }, 10));
         p.Do("release");
@@ -311,6 +339,33 @@ public class PlayJobTests
         Assert.False(icon());
         p.Wait(3);
         Assert.False(Visible("HelpPlayer"));
+    }
+
+    /// <summary>A helper that drew the suction gun (seed 7) shows it while it helps and hides it when it leaves.</summary>
+    [Fact]
+    public void LeavingHelperKeepsItsSuctionGunHidden()
+    {
+        Play p = Playing(1, 20);
+        UnityEngine.Random.InitState(7);
+        BuffMgr.Instance.StartCallSupportBuffTimer();
+        HelpPlayer helper = BuffMgr.Instance.helpPlayer;
+        Assert.Equal(WeaponType.SuckFish, helper.weaponType);
+        p.Wait(9);
+        Assert.True(helper.suckFishGun.activeSelf);
+        p.Wait(2);
+        Assert.Equal(GameSate.Gaming, GameMgr.Instance.curState);
+        Assert.False(helper.suckFishGun.activeSelf);
+    }
+
+    /// <summary>A round started at once after a reset keeps the suction gun shown, the reset's hiding undone.</summary>
+    [Fact]
+    public void SuctionGunStaysShownWhenARoundStartsRightAfterAReset()
+    {
+        Play p = Playing(1, 20, g => { g.UnlockSuck = true; g.CurWeaponType = (int)WeaponType.SuckFish; });
+        GameMgr.Instance.GoBackHome();
+        UIMgr.Instance.GetHomePanel().ClickStartGame();
+        p.Wait(1);
+        Assert.True(GameMgr.Instance.player.suckFishGun.activeSelf);
     }
 
     [Fact]
@@ -356,6 +411,37 @@ public class PlayJobTests
         Assert.All(hits, h => Assert.Equal(Math.Round(h), h, 3));
         BigInteger step = hits.Select(h => new BigInteger(Math.Round(h))).Aggregate(BigInteger.GreatestCommonDivisor);
         Assert.Equal(BigInteger.One, step);
+    }
+
+    /// <summary>The frames between the player's volleys over two seconds, the first gap left out.</summary>
+    static IEnumerable<int> VolleyGaps()
+    {
+        List<int> volleys = new List<int>();
+        HashSet<Bullet> before = new HashSet<Bullet>();
+        for (int frame = 0; frame < 100; frame++)
+        {
+            HeadlessPlayer.Frame();
+            HashSet<Bullet> now = Play.All<Bullet>().Where(b => b.gameObject.activeInHierarchy).ToHashSet();
+            if (now.Except(before).Any())
+            {
+                volleys.Add(frame);
+            }
+            before = now;
+        }
+        return volleys.Skip(1).Zip(volleys.Skip(2), (a, b) => b - a).Distinct();
+    }
+
+    /// <summary>
+    /// Shooting speed level 4 fires 13 bullets a second in pairs, a volley each 2/13 s, which the
+    /// 0.02 s step makes 8 frames; the speed buff's level 14 fires 23 in threes, 3/23 s, 7 frames.
+    /// </summary>
+    [Fact]
+    public void VolleysFollowTheShootingSpeedOfTheSavedAndBuffedLevel()
+    {
+        Playing(1, 4);
+        Assert.Equal(new[] { 8 }, VolleyGaps());
+        GameMgr.Instance.player.EatShootSpeedBuff();
+        Assert.Equal(new[] { 7 }, VolleyGaps());
     }
 
     [Fact]
@@ -407,6 +493,46 @@ public class PlayJobTests
         p.Wait(3);
         Assert.DoesNotContain("RelivePanel", p.Show());
         Assert.NotNull(p.Text("rewardCoinText"));
+    }
+
+    /// <summary>Steers the player onto the first fish in play until it dies.</summary>
+    static void SteerIntoAFish(Play p)
+    {
+        Vector2 finger = new Vector2(360, 300);
+        p.Do("touch 360 300");
+        Assert.True(WaitFor(p, () =>
+        {
+            BaseFish fish = Play.All<BaseFish>().FirstOrDefault(f => f.enterGame && !f.death);
+            if (fish != null)
+            {
+                Steer(p, ref finger, fish.transform.position);
+            }
+            return GameMgr.Instance.curState == GameSate.Fail;
+        }, 30));
+        p.Do("release");
+    }
+
+    /// <summary>
+    /// A round lost on level 1 after one revive: home shows one current and one next marker, and
+    /// the next round offers its own revives again.
+    /// </summary>
+    [Fact]
+    public void AfterALostRoundHomeKeepsTwoMarkersAndTheNextRoundOffersRevive()
+    {
+        Play p = Level(1, 1);
+        p.StartLevel();
+        SteerIntoAFish(p);
+        p.Wait(2.5f);
+        p.Click("reliveButton");
+        SteerIntoAFish(p);
+        p.Wait(7.5f);
+        p.Click("oneTimeButton");
+        p.Wait(2);
+        Assert.Equal(2, Play.All<UILvlPrefab>().Count(u => u.gameObject.activeInHierarchy));
+        p.StartLevel();
+        SteerIntoAFish(p);
+        p.Wait(2.5f);
+        Assert.Contains("panels: HomePanel, RelivePanel", p.Show());
     }
 
     [Fact]
