@@ -56,9 +56,9 @@ namespace DG.Tweening
         }
 
         // The live top-level tweeners made on that target (kept ones included), or null if none.
-        public static System.Collections.Generic.List<Tween> TweensByTarget(object target, bool playingOnly = false)
+        public static System.Collections.Generic.List<Tween> TweensByTarget(object target)
         {
-            System.Collections.Generic.List<Tween> list = TweenRunner.All().FindAll(t => t.active && t.HasTarget(target) && (!playingOnly || t.playing));
+            System.Collections.Generic.List<Tween> list = TweenRunner.All().FindAll(t => t.active && t.HasTarget(target));
             return list.Count > 0 ? list : null;
         }
 
