@@ -400,7 +400,7 @@ public class HomePanel : BasePanel
     private void UpdateLevelInfo()
     {
         // On the first checkpoint there is no previous level, so only the current and next markers
-        // are spawned, and only when missing as below, so a lost round adds no second pair.
+        // are spawned, each only when missing, so a lost round adds no second pair.
         if (GamePref.sInstance.CheckpointLevel == 1)
         {
             if (curUILvlPrefab == null)
