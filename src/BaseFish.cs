@@ -1041,7 +1041,7 @@ public class BaseFish : MonoBehaviour
 
 
         move = false;
-        transform.DORotate(Vector3.forward * (angle + 540), 1f, RotateMode.FastBeyond360).OnComplete(delegate ()
+        transform.DORotate(Vector3.forward * (angle + 360), 1f, RotateMode.FastBeyond360).OnComplete(delegate ()
           {
               move = true;
               beCollsion = false;
