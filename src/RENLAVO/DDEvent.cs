@@ -44,4 +44,4 @@ namespace RENLAVO {
 			}
 		}
 	}
-}//namespace DD
+}//namespace RENLAVO

@@ -23,4 +23,4 @@ namespace RENLAVO {
 		void AddEmptyState( STATE aState );
 		FSM __pRealFsm { get; set; }
 	} //interface IDDFsm< STATE, FSM >
-} //namespace DD
+} //namespace RENLAVO

@@ -7,4 +7,4 @@ namespace RENLAVO {
 
 		void OnUpdate状态机更新();
 	} //interface IMachine状态机无须状态枚举
-} //namespace DD
+} //namespace RENLAVO

@@ -16,4 +16,4 @@ namespace RENLAVO {
 
 		void ChangeState修改状态( XqStateEnum状态枚举 aState );
 	} //interface IXqMachine状态机< XqStateEnum状态枚举 >
-} //namespace DD
+} //namespace RENLAVO

@@ -15,4 +15,4 @@ namespace RENLAVO {
 		Action< IXqState子状态< XqStateEnum状态枚举 > > OnExit退出状态事件 { get; set; }
 		Func< bool > OnUpdate状态更新函数 { get; set; }
 	} //interface IXqState子状态< XqStateEnum状态枚举 >
-} //namespace DD
+} //namespace RENLAVO

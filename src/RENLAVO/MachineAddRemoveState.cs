@@ -8,4 +8,4 @@ namespace RENLAVO {
 		Added,
 		Removed
 	} //enum MachineAddRemoveState
-} //namespace DD
+} //namespace RENLAVO
