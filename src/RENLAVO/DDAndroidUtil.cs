@@ -17,9 +17,7 @@ namespace RENLAVO
                     sClz = new AndroidJavaClass("com.dd.DDAndroidUtil");
                 }
 
-                string result = sClz.CallStatic<string>("getAppMetaData", null, key);
-
-                return result;
+                return sClz.CallStatic<string>("getAppMetaData", null, key);
             }
             catch (System.Exception ex)
             {
