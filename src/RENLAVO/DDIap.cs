@@ -5,7 +5,6 @@ namespace RENLAVO
     /// <summary>
     /// In-app purchases, handed on to the app store. Items are registered before Init; Init
     /// connects to the store and reports the items it finds already bought.
-    /// (File name differs from the class so it cannot clash with DDIAP.cs on case-insensitive disks.)
     /// </summary>
     public class DDIap : IDDIAP
     {
