@@ -74,9 +74,9 @@ public class GamePlayerShootBullet : MonoBehaviour
         // One extra bullet per ten levels from two, capped at 14: level 25 gives 25/10 + 2 = 4
         // bullets.
         maxCount = (lvl / 10) + 2;
-        if (maxCount > 14)
+        if (maxCount > GameDataMgr.MaxBullet)
         {
-            maxCount = 14;
+            maxCount = GameDataMgr.MaxBullet;
         }
 
         // rate bullets a second in volleys of maxCount: level 25 gives 34 / 4 = 8.5 volleys a
@@ -88,9 +88,9 @@ public class GamePlayerShootBullet : MonoBehaviour
     {
         int rate = GameDataMgr.GetSSValue();
         maxCount = (GamePref.sInstance.SSLvl / 10) + 2;
-        if (maxCount > 14)
+        if (maxCount > GameDataMgr.MaxBullet)
         {
-            maxCount = 14;
+            maxCount = GameDataMgr.MaxBullet;
         }
 
 

@@ -235,8 +235,8 @@ public class HelpPlayer : MonoBehaviour
         // Grows by one every ten levels from a base of 2, so level 35 gives 5, then it is capped
         // at 14.
         maxCount = GamePref.sInstance.SSLvl / 10 + 2;
-        if (maxCount > 14)
-            maxCount = 14;
+        if (maxCount > GameDataMgr.MaxBullet)
+            maxCount = GameDataMgr.MaxBullet;
         // With a = 100 and maxCount = 4, a / maxCount is 25 and addRate is 0.04 seconds; a = 34
         // gives 8.5 volleys a second, not 8.
         addRate = 1f / ( (float)a / maxCount);

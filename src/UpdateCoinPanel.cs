@@ -130,7 +130,7 @@ public class UpdateCoinPanel : BasePanel {
         coinValueNeedCoinText.text = GameDataMgr.DoubleToStr(GameDataMgr.GetUpdateCoinValueCoin());
 
         // At level 999 the cost text is replaced by Max, matching the cap in the click handlers.
-        if (GamePref.sInstance.CoinValueLvl>=999)
+        if (GamePref.sInstance.CoinValueLvl>=GameDataMgr.CoinValueMaxLvl)
         {
             coinValueNeedCoinText.text = "Max";
         }
@@ -142,7 +142,7 @@ public class UpdateCoinPanel : BasePanel {
         dailyIncomeValue.text = GameDataMgr.DoubleToStr(GameDataMgr.GetDailyIncome());
         dailyIncomeNeedCoinText.text = GameDataMgr.DoubleToStr(GameDataMgr.GetUpdateDailyIncomeCoin());
 
-        if (GamePref.sInstance.DailyIncomeLvl >= 999)
+        if (GamePref.sInstance.DailyIncomeLvl >= GameDataMgr.DailyIncomeMaxLvl)
         {
             dailyIncomeNeedCoinText.text = "Max";
         }
@@ -150,7 +150,7 @@ public class UpdateCoinPanel : BasePanel {
 
     public void ClickUpdateCoinValue()
     {
-        if (GamePref.sInstance.CoinValueLvl < 999)
+        if (GamePref.sInstance.CoinValueLvl < GameDataMgr.CoinValueMaxLvl)
         {
             GamePool.DaltelioSpawn按钮点击音效 (this);
 			ResRefMgr.Instance.ClickButtonTweener(coinValueButton.transform);
@@ -187,7 +187,7 @@ public class UpdateCoinPanel : BasePanel {
 
     public void ClickUpdateDailyIncome()
     {
-        if (GamePref.sInstance.DailyIncomeLvl < 999)
+        if (GamePref.sInstance.DailyIncomeLvl < GameDataMgr.DailyIncomeMaxLvl)
         {
             GamePool.DaltelioSpawn按钮点击音效(this);
 			ResRefMgr.Instance.ClickButtonTweener(dailyIncomButton.transform);

@@ -120,7 +120,7 @@ public class WeaponPanel : BasePanel
                 // The price shown here must match the amount checked and charged in
                 // ClickUnlockWeaponButton.
                 LockWeapon();
-                priceText.text = GameDataMgr.DoubleToStr(100000);
+                priceText.text = GameDataMgr.DoubleToStr(GamePref.laserWeaponPrice);
             }
         }
         else if (curPageIndex == 2)
@@ -134,7 +134,7 @@ public class WeaponPanel : BasePanel
             else
             {
                 LockWeapon();
-                priceText.text = GameDataMgr.DoubleToStr(500000);
+                priceText.text = GameDataMgr.DoubleToStr(GamePref.suckWeaponPrice);
             }
         }
     }
@@ -177,7 +177,7 @@ public class WeaponPanel : BasePanel
 
         // The cost is still computed first and then overwritten, so at the cap the label reads
         // "Max" whatever the cost formula returns.
-        if(GamePref.sInstance.FireLvl >= 999)
+        if(GamePref.sInstance.FireLvl >= GameDataMgr.FireMaxLvl)
         {
             fireNeedCoinText.text = "Max";
         }
@@ -193,7 +193,7 @@ public class WeaponPanel : BasePanel
         needCoin = GameDataMgr.GetSSUpdateCoin();
         ssNeedCoinText.text = GameDataMgr.DoubleToStr(needCoin);
 
-        if(GamePref.sInstance.SSLvl >= 200)
+        if(GamePref.sInstance.SSLvl >= GameDataMgr.SSMaxLvl)
         {
             ssNeedCoinText.text = "Max";
         }
@@ -229,7 +229,7 @@ public class WeaponPanel : BasePanel
     /// </summary>
     public void ClickSSButton()//花钱升级攻击速度
     {
-        if (GamePref.sInstance.SSLvl < 200)
+        if (GamePref.sInstance.SSLvl < GameDataMgr.SSMaxLvl)
         {
             this.DaltelioSpawn按钮点击音效();
 
@@ -292,7 +292,7 @@ public class WeaponPanel : BasePanel
             UIMgr.Instance.guide.gameObject.SetActive(false);
             GamePref.sInstance.FingerFireUpdate = true;
         }
-        if (GamePref.sInstance.FireLvl < 999)
+        if (GamePref.sInstance.FireLvl < GameDataMgr.FireMaxLvl)
         {
             this.DaltelioSpawn按钮点击音效();
 
@@ -364,11 +364,11 @@ public class WeaponPanel : BasePanel
 
         if (curPageIndex == 1)
         {
-            if (double.Parse(GamePref.sInstance.Coin) >= 100000)
+            if (double.Parse(GamePref.sInstance.Coin) >= GamePref.laserWeaponPrice)
             {
                 // Coins are charged through SaveSubCoin here, unlike the upgrade handlers which
                 // write the balance directly.
-                GamePref.SaveSubCoin(100000);
+                GamePref.SaveSubCoin(GamePref.laserWeaponPrice);
                 GamePref.sInstance.UnlockLaser = true;
                 UnLockWeapon();
                 GameMgr.Instance.player.ChangeToLaser();
@@ -380,9 +380,9 @@ public class WeaponPanel : BasePanel
         }
         else if (curPageIndex == 2)
         {
-            if (double.Parse(GamePref.sInstance.Coin) >= 500000)
+            if (double.Parse(GamePref.sInstance.Coin) >= GamePref.suckWeaponPrice)
             {
-                GamePref.SaveSubCoin(500000);
+                GamePref.SaveSubCoin(GamePref.suckWeaponPrice);
                 GamePref.sInstance.UnlockSuck = true;
                 UnLockWeapon();
                 GameMgr.Instance.player.ChangeToSuckGun();
