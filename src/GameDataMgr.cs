@@ -67,8 +67,8 @@ public class GameDataMgr
         // Level 1 keeps the stored factor unchanged.
         if (_checkPointLevel > 1)
         {
-            int _fireOrSsminLvl = _fireLvl + _ssLvl;
-            if (_fireOrSsminLvl == 2)
+            int _fireAndSsLvl = _fireLvl + _ssLvl;
+            if (_fireAndSsLvl == 2)
             {
                 GamePref.sInstance.CheckpointFactor = Mathf.Pow(checkPint_难度递增系数, _checkPointLevel - 1);
             }
@@ -77,7 +77,7 @@ public class GameDataMgr
                 // Grows 1.5x per level and shrinks 1.2x per upgrade level above the starting 2.
                 // Level 3 with fire and SS at 2 each gives 2.25 / 1.44 = 1.5625.
                 GamePref.sInstance.CheckpointFactor = Mathf.Pow(checkPint_难度递增系数, _checkPointLevel - 1) /
-                    Mathf.Pow(fireOrss_难度减小系数, _fireOrSsminLvl - 2);
+                    Mathf.Pow(fireOrss_难度减小系数, _fireAndSsLvl - 2);
             }
             // Upgrades can only lower difficulty down to the base factor, never below it.
             if (GamePref.sInstance.CheckpointFactor < 1)
@@ -114,8 +114,8 @@ public class GameDataMgr
     {
         // Integer division makes the cubic term step every 5 levels. Level 10 gives 2³ = 8, so the
         // cost is 10 + 9 + 80 = 99.
-        float rnd = Mathf.Pow(GamePref.sInstance.SSLvl / 5, 3);
-        double res = GamePref.sInstance.SSLvl + 9 + rnd * 10;
+        float factor = Mathf.Pow(GamePref.sInstance.SSLvl / 5, 3);
+        double res = GamePref.sInstance.SSLvl + 9 + factor * 10;
         return res;
     }
 

@@ -138,9 +138,9 @@ public class GamePref {
     /// Example: "150" minus 50 stores "100". The write goes through the Coin setter, so UpdateCoins
     /// is sent too.
     /// </summary>
-    public static void SaveSubCoin( double addCoin ) {
+    public static void SaveSubCoin( double subCoin ) {
         curCoin = System.Double.Parse( sInstance.Coin );
-        curCoin -= addCoin;
+        curCoin -= subCoin;
         sInstance.Coin = curCoin.ToString();
     }
 

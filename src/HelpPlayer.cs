@@ -231,15 +231,15 @@ public class HelpPlayer : MonoBehaviour
     /// </summary>
     void SetShootRateAndBulletCount()
     {
-        int a = GameDataMgr.GetSSValue();
+        int rate = GameDataMgr.GetSSValue();
         // Grows by one every ten levels from a base of 2, so level 35 gives 5, then it is capped
         // at 14.
         maxCount = GamePref.sInstance.SSLvl / 10 + 2;
         if (maxCount > GameDataMgr.MaxBullet)
             maxCount = GameDataMgr.MaxBullet;
-        // With a = 100 and maxCount = 4, a / maxCount is 25 and addRate is 0.04 seconds; a = 34
-        // gives 8.5 volleys a second, not 8.
-        addRate = 1f / ( (float)a / maxCount);
+        // With rate = 100 and maxCount = 4, rate / maxCount is 25 and addRate is 0.04 seconds;
+        // rate = 34 gives 8.5 volleys a second, not 8.
+        addRate = 1f / ( (float)rate / maxCount);
     }
 
     private void Update()
@@ -276,8 +276,7 @@ public class HelpPlayer : MonoBehaviour
             // The lerp factor grows with distance, so the fighter closes large gaps fast and slows
             // as it nears endPos. A large deltaTime can push the factor above 1, which clamps to
             // endPos.
-            Vector3 pp = Vector3.Lerp(transform.position, endPos, Time.deltaTime * smooth * dis);
-            transform.position = pp;
+            transform.position = Vector3.Lerp(transform.position, endPos, Time.deltaTime * smooth * dis);
         }
         // The suction sprite keeps its last colour while the player is dead.
         if (GameMgr.Instance.player.death)
