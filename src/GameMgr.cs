@@ -79,18 +79,18 @@ public class GameMgr : MonoBehaviour
         // fighting over the mask alpha.
         if (twfingerMask != null)
         {
-            TweenExtensions.Kill(twfingerMask, false);
+            twfingerMask.Kill(false);
         }
-        twfingerMask = ShortcutExtensions46.DOFade(fingerMask, 0, fingerMaskTime);
+        twfingerMask = fingerMask.DOFade(0, fingerMaskTime);
     }
 
     private void FingerMaskDark()
     {
         if (twfingerMask != null)
         {
-            TweenExtensions.Kill(twfingerMask, false);
+            twfingerMask.Kill(false);
         }
-        twfingerMask = ShortcutExtensions46.DOFade(fingerMask, 1, fingerMaskTime);
+        twfingerMask = fingerMask.DOFade(1, fingerMaskTime);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using RENLAVO;
 public class GamePlayerControl : MonoBehaviour
 {
     public GamePlayer player;
-    [HeaderAttribute("地球每秒移动的速度")]
+    [Header("地球每秒移动的速度")]
     private float Speed = 1.2f;
     private bool isMouseDown;
     public bool m_Finger;

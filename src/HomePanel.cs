@@ -681,7 +681,7 @@ public class HomePanel : BasePanel
             this.DelayCall(0.5f, () => {
                 // While the tutorial finger is showing, the guide is pointed at the weapon panel's
                 // fire button after 0.5 seconds, once that panel has opened.
-                UIMgr.Instance.guide.Init(((UIMgr.Instance.panelDict[PanelName.WeaponPanel] as WeaponPanel).fireButton as Button).GetComponent<Image>());
+                UIMgr.Instance.guide.Init((UIMgr.Instance.panelDict[PanelName.WeaponPanel] as WeaponPanel).fireButton.GetComponent<Image>());
                 UIMgr.Instance.finger.FingerIdle((UIMgr.Instance.panelDict[PanelName.WeaponPanel] as WeaponPanel).fireButton.transform.position);
             });
         }

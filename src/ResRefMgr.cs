@@ -397,7 +397,7 @@ public class ResRefMgr : ScriptableObject
     {
         if (tw != null)
         {
-            TweenExtensions.Kill(tw, true);
+            tw.Kill(true);
             bt.localScale = Vector3.one;
         }
         tw = bt.DOShakeScale(tweenTime, Vector3.one * 0.1f, 10, 90);
