@@ -31,8 +31,8 @@ public class CoinParentController : MonoBehaviour
         {
             mCoin[i].transform.localEulerAngles = new Vector3(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f));
 
-            // Force is a random vector scaled by 5, so x spans -150..150, y 250..500 and z
-            // -125..0; coins always go up and never forward on z.
+            // Force is a random vector scaled by 5, so x spans -150..145, y 250..495 and z
+            // -125..-5; coins always go up and never forward on z.
             mCoin[i].GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(50, 100), UnityEngine.Random.Range(-25, 0)) * 5);
 
         }

@@ -444,8 +444,8 @@ public class GamePlayer : MonoBehaviour
 
     private void SetWeaponType()
     {
-        // The stored int is cast straight to the enum; a value outside WeaponType leaves every
-        // weapon object hidden.
+        // The stored int is cast straight to the enum; a value outside WeaponType switches no
+        // weapon, and only the suction gun is hidden.
         weaponType = (WeaponType)GamePref.sInstance.CurWeaponType;
         suckFishGun.SetActive(false);
         switch (weaponType)

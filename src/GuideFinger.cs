@@ -58,7 +58,7 @@ public class GuideFinger : MonoBehaviour
         RectTransform t = transform as RectTransform;
         transform.localScale = Vector3.one;
         t.anchoredPosition = pos;
-        // Slides anchored X to 100 and back once per second, endlessly; Y stays as given in pos.
+        // Slides anchored X to 100 and back, one second each way, endlessly; Y stays as given in pos.
         tw3 = t.DOAnchorPosX(100, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
     }
 

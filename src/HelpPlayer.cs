@@ -388,7 +388,7 @@ public class HelpPlayer : MonoBehaviour
             if(weaponType == WeaponType.SuckFish)
                 suckFishGun.SetActive(false);
 
-            // Flies to one unit above the bottom edge over 3 seconds, then returns to the pool.
+            // Flies to one unit below the bottom edge over 3 seconds, then returns to the pool.
             transform.DOMove((GameMgr.Instance.down - 1) * Vector3.up, 3).OnComplete(() => {
                 HelpPlayerDespawn();
             });

@@ -699,8 +699,8 @@ public class HomePanel : BasePanel
     {
         GamePool.DaltelioSpawn按钮点击音效(this);
         ResRefMgr.Instance.ClickButtonTweener(Get4HourButton.transform);
-        // The pool is stored as a string and is "0" only after a reset, so the collect panel is
-        // not opened when nothing has accumulated.
+        // The pool is stored as a string and is "0" while nothing has accumulated, so the collect
+        // panel is not opened then.
         if (GamePref.sInstance.FourHourCoin == "0")
         {
             return;
