@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The home-screen jobs of issue 6: loading, offline catch-up, energy, idle income, settings, upgrades, saving.</summary>
+/// <summary>The home-screen jobs: loading, offline catch-up, energy, idle income, settings, upgrades, saving.</summary>
 public class HomeJobTests
 {
     const string Format = "yyyy-MM-dd HH:mm:ss";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The three slips of issue 7, each through the game's own code.</summary>
+/// <summary>Three slips in the game rules, each through the game's own code.</summary>
 public class SlipTests
 {
     [Theory]
