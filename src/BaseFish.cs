@@ -879,7 +879,7 @@ public class BaseFish : MonoBehaviour
 
         // The child is one size smaller because of the enum's int order; Small returns early, so
         // there is no size past it.
-        tempSize =(FishSize)((int)size + 1);
+        tempSize = size + 1;
 
         // Seeding with the running count makes each child's HP repeatable for the same spawn
         // order, within the range minDouble to maxDouble.

@@ -269,7 +269,7 @@ public class FishMgr : MonoBehaviour
         tempFish = CreateFishByFunction(randFishFunction);
         // Ids step by 10 per creature created this level.
         tempId = count * 10;
-        tempSize = (FishSize)FishSize.Small;
+        tempSize = FishSize.Small;
         //传递随机种子
         System.Random d = new System.Random(count);
         // Unlike CreateAFish, the min offset is not added, so path health lies in [0, max - min)
@@ -407,7 +407,7 @@ public class FishMgr : MonoBehaviour
         count++;
         tempFish = CreateFishByFunction(bossFunc);
         tempId = count * 10;
-        tempSize = (FishSize)FishSize.Boss;
+        tempSize = FishSize.Boss;
         tempHP = bossDouble;
         tempHP = System.Math.Ceiling(tempHP);
         tempFish.SetData(tempId, tempSize, tempHP, true);
@@ -428,7 +428,7 @@ public class FishMgr : MonoBehaviour
         count++;
         tempFish = CreateFishByName(_name);
         tempId = count * 10;
-        tempSize = (FishSize)_size;
+        tempSize = _size;
         tempFish.SetData(tempId, tempSize, _hp, false);
         tempFish.transform.SetParent(this.transform);
         tempFish.gameObject.SetActive(true);

@@ -524,7 +524,7 @@ public class Fish_sanjiao : FishComFunc
         self.HP -= shootHp;
 
         // The copy uses the same name, the next FishSize value, and the share as its health.
-        tempFish = FishMgr.Instance.CreateDesignatedFish(self.name, (FishSize)((int)self.size + 1), shootHp);
+        tempFish = FishMgr.Instance.CreateDesignatedFish(self.name, self.size + 1, shootHp);
         // The copy appears at the shoot point and faces the same way as the parent.
         tempFish.transform.position = shootPoint.position;
         tempFish.transform.rotation = base.transform.rotation;

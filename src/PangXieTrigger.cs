@@ -34,7 +34,7 @@ public class PangXieTrigger : MonoBehaviour
             // are equal and their HP is higher. All other fish are always pushed.
             if (fish.function == FishFunction.Collision)
             {
-                if ((int)fish.size > (int)self.size)
+                if (fish.size > self.size)
                 {
                     fish.FishBeCollsion(pangxie);
                 }
