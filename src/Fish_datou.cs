@@ -414,39 +414,39 @@ public class Fish_datou : FishComFunc
                 break;
             case FishColor.Red:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Red);
-                lineColorIndex = 1;
+                lineColorIndex = (int)FishColor.Red;
                 break;
             case FishColor.Pink:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Pink);
-                lineColorIndex = 2;
+                lineColorIndex = (int)FishColor.Pink;
                 break;
             case FishColor.BrightPurple:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.BrightPurple);
-                lineColorIndex = 3;
+                lineColorIndex = (int)FishColor.BrightPurple;
                 break;
             case FishColor.Purple:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Purple);
-                lineColorIndex = 4;
+                lineColorIndex = (int)FishColor.Purple;
                 break;
             case FishColor.DarkPurple:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.DarkPurple);
-                lineColorIndex = 5;
+                lineColorIndex = (int)FishColor.DarkPurple;
                 break;
             case FishColor.Blue:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Blue);
-                lineColorIndex = 6;
+                lineColorIndex = (int)FishColor.Blue;
                 break;
             case FishColor.Cyan:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Cyan);
-                lineColorIndex = 7;
+                lineColorIndex = (int)FishColor.Cyan;
                 break;
             case FishColor.Green:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Green);
-                lineColorIndex = 8;
+                lineColorIndex = (int)FishColor.Green;
                 break;
             case FishColor.Yellow:
                 matPro.SetTexture("_MainTex", ResRefMgr.Instance.Yellow);
-                lineColorIndex = 9;
+                lineColorIndex = (int)FishColor.Yellow;
                 break;
             default:
                 break;
