@@ -812,8 +812,8 @@ public class BaseFish : MonoBehaviour
         suckFishGun = _suckFishGun;
         sucked = true;
         
-        // The HP setter runs here with death already true, so UpdateText shows 0; HP is zero by
-        // the time the next line adds it to allDamage.
+        // The HP setter runs here with death already true; HP is zero by the time the next line
+        // adds it to allDamage.
         HP = 0;
         FishMgr.Instance.allDamage += HP;
         FishMgr.Instance.RemoveFishInList(this);

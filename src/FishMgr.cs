@@ -393,7 +393,7 @@ public class FishMgr : MonoBehaviour
         tempHP = d.NextDouble() * (maxDouble - minDouble) + minDouble;
         tempHP = System.Math.Ceiling(tempHP);
         tempFish.SetData(tempId, tempSize, tempHP, true);
-        // Splits after SetData so the children can use the parent's size and health.
+        // Splits after SetData so the children can use the parent's size.
         tempFish.SplitFish();
 
         fishList.Add(tempFish);

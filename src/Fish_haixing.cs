@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Second creature type: a body sway plus eyelid blinks at random intervals once play begins.
+/// Starfish: a body sway plus eyelid blinks at random intervals once play begins.
 /// </summary>
 public class Fish_haixing : FishComFunc
 {

@@ -30,7 +30,7 @@ public class Fish_haiyu : FishComFunc
 
     void Start()
     {
-        // The tail and right fin get a positive max angle and the left fin a negative one, so the
+        // The tail and right fin get a negative max angle and the left fin a positive one, so the
         // two fins swing in mirror image. These loops start in Start and run even before
         // EnterGameInit enables winking.
         SwingLoop(tailNode, 30, -30, 0.5f);

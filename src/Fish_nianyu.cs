@@ -67,7 +67,7 @@ public class Fish_nianyu : FishComFunc {
         }
         seq = DOTween.Sequence();
         // One cycle is 0 to max, max to min over double time, then min back to 0, so the rate
-        // stays even: with swingTime 0.5 and ±30 degrees, 60 degrees per 0.5 s and a full cycle of
+        // stays even: with swingTime 0.5 and ±30 degrees, 30 degrees per 0.5 s and a full cycle of
         // 2 s.
         seq.Append(fin.DOLocalRotate(Vector3.forward * maxAngle, swingTime).SetEase(Ease.Linear))
            .Append(fin.DOLocalRotate(Vector3.forward * minAngle, swingTime * 2).SetEase(Ease.Linear))

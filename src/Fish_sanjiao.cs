@@ -55,7 +55,7 @@ public class Fish_sanjiao : FishComFunc
 
     private void Update()
     {
-        // Animation and splitting start only after EnterGameInit, and both stop once the fish is
+        // Blinking and splitting start only after EnterGameInit, and both stop once the fish is
         // dead.
         if (!update)
         {
