@@ -12,7 +12,7 @@ public class BezierUtils
     /// <param name="p1">控制点坐标</param>
     /// <param name="p2">终止坐标</param>
     /// <returns></returns>
-    static Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+    static Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
     {
         // Quadratic Bezier: (1-t)²p0 + 2(1-t)t·p1 + t²p2, e.g. t = 0.5 gives 0.25p0 + 0.5p1 +
         // 0.25p2.
@@ -36,7 +36,7 @@ public class BezierUtils
         for (int i = 1; i <= segmentNum; i++)
         {
             float t = i / (float)segmentNum;
-            Vector3 pixel = CalculateCubicBezierPoint(t, startPoint, controlPoint, endPoint);
+            Vector3 pixel = CalculateQuadraticBezierPoint(t, startPoint, controlPoint, endPoint);
             path[i - 1] = pixel;//把取到的坐标点存到数组里面  
         }
         return path;

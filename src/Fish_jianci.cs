@@ -21,7 +21,7 @@ public class Fish_jianci : FishComFunc
     private float timer, rate;
     private float fadeFactor = 0.5f;
     private Tweener twChangeBig;
-    private Tweener tw1;
+    private Tweener twFade;
 
     private void Start()
     {
@@ -222,12 +222,12 @@ public class Fish_jianci : FishComFunc
 
     private void ChangeBig()
     {
-        // Both tweens are made together, so tw1 is set whenever twChangeBig is; the pair is reused
+        // Both tweens are made together, so twFade is set whenever twChangeBig is; the pair is reused
         // instead of rebuilt.
         if (twChangeBig != null)
         {
             twChangeBig.Restart();
-            tw1.Restart();
+            twFade.Restart();
         }
         else
         {
@@ -242,7 +242,7 @@ public class Fish_jianci : FishComFunc
     {
         // The body briefly fades toward half alpha and comes back, following the scale tween in
         // step.
-        tw1 = body.DOFade(fadeFactor, 1f).SetEase(Ease.Flash, 2f).SetAutoKill(false);
+        twFade = body.DOFade(fadeFactor, 1f).SetEase(Ease.Flash, 2f).SetAutoKill(false);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class Fish_taiyang : FishComFunc
     private float timer, rate;
     private float fadeFactor = 0.5f;
     private Tweener twChangeBig;
-    private Tweener tw1;
+    private Tweener twFade;
 
     private void Start()
     {
@@ -181,11 +181,11 @@ public class Fish_taiyang : FishComFunc
     }
     private void ChangeBig()
     {
-        // tw1 is made alongside twChangeBig, so it is never null in this branch.
+        // twFade is made alongside twChangeBig, so it is never null in this branch.
         if (twChangeBig != null)
         {
             twChangeBig.Restart();
-            tw1.Restart();
+            twFade.Restart();
         }
         else
         {
@@ -198,7 +198,7 @@ public class Fish_taiyang : FishComFunc
 
     private void FadeAnimation()
     {
-        tw1 = body.DOFade(fadeFactor, 1f).SetEase(Ease.Flash, 2f).SetAutoKill(false);
+        twFade = body.DOFade(fadeFactor, 1f).SetEase(Ease.Flash, 2f).SetAutoKill(false);
     }
 
     public override void EnterGameInit()
