@@ -1025,8 +1025,7 @@ public class BaseFish : MonoBehaviour
 
     public void DropOneCoin(double coin)
     {
-        GameObject temp = GamePool.SpawnGameCoin(this);
-        temp.GetComponent<GameCoin>().GameCoinMoveToUI(transform.position, UIMgr.Instance.GetHomePanel().gameCoinAddress, coin);
+        GamePool.SpawnGameCoin(this).GetComponent<GameCoin>().GameCoinMoveToUI(transform.position, UIMgr.Instance.GetHomePanel().gameCoinAddress, coin);
     }
 
     public void FishBeCollsion(Fish_pangxie pangxie)
